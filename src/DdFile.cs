@@ -1,0 +1,9 @@
+using Godot;
+using DdSaveLoad;
+
+/// <summary>
+/// ファイルの読み書きを扱うクラス
+/// </summary>
+public partial class DdFile: Node
+{
+}
