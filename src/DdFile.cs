@@ -1,5 +1,4 @@
 using Godot;
-using DdSaveLoad;
 
 /// <summary>
 /// ファイルの読み書きを扱うクラス

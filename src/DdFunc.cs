@@ -107,7 +107,7 @@ public partial class DdFunc : Node
 		/// </summary>
 		/// <param name="move"></param>
 		/// <returns></returns>
-		public string ReadString(int move)
+		public string ReadString(int move = 1)
 		{
 			// The position moves before the read, so move 0 re-reads the last value. Going past
 			// either end throws.
@@ -115,24 +115,24 @@ public partial class DdFunc : Node
 			var s = 読み込み区切りﾃﾞｰﾀLS[ﾃﾞｰﾀ位置I];
 			return s;
 		}
-		public int ReadInt(int move)
+		public int ReadInt(int move = 1)
 		{
 			ﾃﾞｰﾀ位置I += move;
 			var i = int.Parse(読み込み区切りﾃﾞｰﾀLS[ﾃﾞｰﾀ位置I]);
 			return i;
 		}
-		public float ReadFloat(int move)
+		public float ReadFloat(int move = 1)
 		{
 			ﾃﾞｰﾀ位置I += move;
 			return float.Parse(読み込み区切りﾃﾞｰﾀLS[ﾃﾞｰﾀ位置I]);
 		}
-		public bool ReadBool(int move)
+		public bool ReadBool(int move = 1)
 		{
 			ﾃﾞｰﾀ位置I += move;
 			// Only the exact text "1" is true; any other value reads as false.
 			return (読み込み区切りﾃﾞｰﾀLS[ﾃﾞｰﾀ位置I] == "1");
 		}
-		public System.Drawing.Point ReadPoint(int move)
+		public System.Drawing.Point ReadPoint(int move = 1)
 		{
 			ﾃﾞｰﾀ位置I += move;
 			// The split on '-' means a negative coordinate such as "-3-5" yields an empty first

@@ -153,7 +153,7 @@ public partial class FirstSelectInterface : Control{
 	}
 
 	//次の勢力選択する為の処理
-	public void 勢力選択ﾓｰﾄﾞ開始(bool is_seiryoku_select){
+	public void 勢力選択ﾓｰﾄﾞ開始(bool is_seiryoku_select = false){
 		// FADE_IN starts from whatever alpha is current. That is 0 after _Ready or after a
 		// completed fade-out.
 		if(is_seiryoku_select)	CurStatus = STATUS.FADE_IN;	//勢力選択からの復帰

@@ -86,10 +86,9 @@ public static class GG_Data
 
         List<Color> color_datat_temp = 勢力色ﾍﾞｰｽL;
         // The 47 colours are interleaved so that neighbouring indices come from different thirds
-        // of the ramp. With bun = 15, source index l goes to (l % 3) * 15 + l / 3; for example l =
-        // 4 lands at 16. Since 47 is not a multiple of 3, indices 45 and 46 land at 15 and 30,
-        // overwriting the colours that came from 45 and 46 there.
-        int bun = color_datat_temp.Count / 3;
+        // of the ramp. With bun = 16 (47 / 3 rounded up), source index l goes to (l % 3) * 16 + l /
+        // 3; for example l = 4 lands at 17, and every slot 0 to 46 is written once.
+        int bun = (color_datat_temp.Count + 2) / 3;
 
         勢力色ﾍﾞｰｽL = new List<Color>();
         for (int l = 0; l < color_datat_temp.Count; l++)
@@ -235,7 +234,7 @@ public static class GG_Data
         return l_temp2;
     }
 
-    public static void ｼﾅﾘｵ変更(int scenario_num)
+    public static void ｼﾅﾘｵ変更(int scenario_num = 0)
     {
         ｼﾅﾘｵ番号I = scenario_num;
 

@@ -227,6 +227,7 @@ public partial class Interface : Control
             物資Suuji.SetValue(0);
             戦意Suuji.SetValue(0);
         }
+        ﾀｰﾝ数Suuji.SetValue(GG_Data.CurﾀｰﾝI);
 
 
 

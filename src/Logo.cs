@@ -19,7 +19,7 @@ public partial class Logo : Node2D
         ModeCtrl.初期化();
         ModeCtrl.ﾓｰﾄﾞ移行後処理();
 
-        if (ModeCtrl.StartMode != ModeCtrl.NEXT_MODE.NONE)
+        if (ModeCtrl.StartMode != ModeCtrl.NEXT_MODE.LOGO)
         {
             // Godot applies the scene change later, so the rest of this setup still runs.
             初期起動ｼｰﾝの変更(ModeCtrl.StartMode);

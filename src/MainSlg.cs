@@ -205,6 +205,8 @@ public partial class MainSlg : Node3D
 
 	public override void _Process(double delta)
 	{
+		// The camera view is kept in GG_Data so that a save writes it and a load restores it.
+		GG_Data.ｶﾒﾗ座標V2 = new Vector2(Camera.Position.X, Camera.Position.Z);
 		// For the first 0.7 s of FADE_IN only the loading screen shows and nothing else runs;
 		// after that the loading image is hidden.
 		if (CurStatus == STATUS.FADE_IN && FirstTimer < 0.7f)

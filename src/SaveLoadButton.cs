@@ -7,6 +7,19 @@ public partial class SaveLoadButton : Node2D
 	/// </summary>
 	[Signal]
 	public delegate void DataButtonPressed_EventHandler(int datanum);
+
+	private DataButtonPressed_EventHandler backing_DataButtonPressed_;
+
+	public event DataButtonPressed_EventHandler DataButtonPressed_
+	{
+		add { backing_DataButtonPressed_ += value; }
+		remove { backing_DataButtonPressed_ -= value; }
+	}
+
+	public class SignalName : Node2D.SignalName
+	{
+		public static readonly StringName DataButtonPressed_ = "DataButtonPressed_";
+	}
 	[Export]
 	public int ﾃﾞｰﾀ番号I = 0;
 

@@ -99,8 +99,7 @@ public class SeiryokuData_ForCPU
 	private int count;
 
 	/// <summary>
-	/// The visited grid takes its size from the map grid at construction, so it assumes the map
-	/// size does not change afterwards.
+	/// The visited grid takes the map's fixed size, so it is ready before a scenario fills the map.
 	/// </summary>
 	public SeiryokuData_ForCPU(int snum, SeiryokuData sdata_ref)
 	{
@@ -124,13 +123,13 @@ public class SeiryokuData_ForCPU
 		ﾕﾆｯﾄｾｯﾄの緊急度LF = new List<float>();
 
 		//ﾙｰﾄ検索時の各拠点の判定済み確認用
-		ﾕﾆｯﾄ移動判定済LLB = new bool[GG_Data.支配勢力情報LLI.Count][];
+		ﾕﾆｯﾄ移動判定済LLB = new bool[MainSlg.TILE_CONST.TILE_X_NUM][];
 		
 		//総拠点位置Aと同じ二次元配列数
 		for (int i = 0; i < ﾕﾆｯﾄ移動判定済LLB.Length; i++)
 		{
 			//総拠点Bと同じ二次元配列数
-			ﾕﾆｯﾄ移動判定済LLB[i] = new bool[GG_Data.支配勢力情報LLI[0].Count];
+			ﾕﾆｯﾄ移動判定済LLB[i] = new bool[MainSlg.TILE_CONST.TILE_Z_NUM];
 			
 			//初期化
 			for (int j = 0; j < ﾕﾆｯﾄ移動判定済LLB[i].Length; j++)

@@ -1,7 +1,6 @@
 using Godot;
 using System.Runtime.CompilerServices;
 using static GG_Data;
-using static ggg_tool;
 //ﾀｲﾙの見た目・状態に関するもの
 public partial class Tile : Node3D
 {
@@ -65,7 +64,7 @@ public partial class Tile : Node3D
     /// Applies the look for a status and records it in CurStatus; snum indexes 勢力色ﾍﾞｰｽL in
     /// ENEMY_POINT, so it must be a valid index there unless it equals 47.
     /// </summary>
-    public void 色変更(TILE_STATUS status, int snum)
+    public void 色変更(TILE_STATUS status, int snum = -1)
     {
 
         switch (status)

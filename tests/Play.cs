@@ -1,0 +1,45 @@
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Godot;
+using GodotHost;
+using Xunit;
+
+// The game keeps its state in statics and its entry point runs once a process: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>Drives the game through the start, as a player types commands, and keeps the output.</summary>
+public static class Play
+{
+	public static readonly List<string> Out = new();
+
+	/// <summary>A fresh start from the repository root: entry point, autoloads, Logo.</summary>
+	public static void Begin(ModeCtrl.NEXT_MODE startMode = ModeCtrl.NEXT_MODE.LOGO)
+	{
+		var dir = new DirectoryInfo(System.AppContext.BaseDirectory);
+		while (!Directory.Exists(Path.Combine(dir.FullName, "GameData")))
+		{
+			dir = dir.Parent;
+		}
+		Directory.SetCurrentDirectory(dir.FullName);
+		Out.Clear();
+		StandIn.Output = Out.Add;
+		Assert.True(Start.Boot());
+		ModeCtrl.StartMode = startMode;
+		ModeCtrl.NextMode = ModeCtrl.NEXT_MODE.LOGO;
+		Start.Open();
+	}
+
+	public static void Run(params string[] commands)
+	{
+		foreach (var command in commands)
+		{
+			Start.Run(command);
+		}
+	}
+
+	public static Node Scene => SceneTree.Instance.CurrentScene;
+	public static T Node<T>(string path) where T : class => (T)(object)Scene.GetNode(path);
+	public static bool Saw(string text) => Out.Any(l => l.Contains(text));
+	public static IEnumerable<string> Errors => Out.Where(l => l.Contains("ERROR"));
+}
