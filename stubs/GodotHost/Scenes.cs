@@ -52,7 +52,7 @@ namespace GodotHost
 				Make(new FirstSelectInterface(), "FirstSelectInterface",
 					Make(new Control(), "MainWindow", new Sprite2D { Name = "勢力名Tex", Frame = 47 })),
 				hud,
-				new OptionWindow { Name = "OptionWindow", Visible = false },
+				Make(new OptionWindow { Visible = false }, "OptionWindow", Make(new Control(), "Window", new Sprite2D { Name = "BackTex" })),
 				new MessageWindow { Name = "MessageWindow", Visible = false });
 		}
 
