@@ -66,7 +66,7 @@ namespace Godot
 		public void Frame(double delta)
 		{
 			StandIn.Time += delta;
-			foreach (var node in Root.Subtree().ToList())
+			foreach (var node in Root.Subtree())
 			{
 				if (!node.IsInTree || node.IsFreed) continue;
 				StandIn.Guard(node.GetType().Name + "._Process", () =>

@@ -93,6 +93,8 @@ namespace Godot
 	public class Node : GodotObject
 	{
 		private readonly List<Node> _children = new();
+		private readonly Dictionary<string, Node> _byName = new();
+		private readonly Dictionary<string, int> _nextSuffix = new();
 		private Node _parent;
 		internal bool IsInTree;
 		internal bool IsReady;
@@ -118,13 +120,16 @@ namespace Godot
 			}
 			string name = string.IsNullOrEmpty(node.Name) ? node.GetType().Name : node.Name;
 			string unique = name;
-			for (int i = 2; _children.Any(c => c.Name == unique); i++)
+			while (_byName.ContainsKey(unique))
 			{
+				int i = _nextSuffix.TryGetValue(name, out var n) ? n : 2;
+				_nextSuffix[name] = i + 1;
 				unique = name + i;
 			}
 			node.Name = unique;
 			node._parent = this;
 			_children.Add(node);
+			_byName[unique] = node;
 			if (IsInTree)
 			{
 				node.EnterTree();
@@ -135,6 +140,7 @@ namespace Godot
 		{
 			if (_children.Remove(node))
 			{
+				_byName.Remove(node.Name);
 				node._parent = null;
 				node.ExitTree();
 			}
@@ -183,17 +189,23 @@ namespace Godot
 		}
 
 		/// <summary>This node and its descendants, parent before children.</summary>
-		public IEnumerable<Node> Subtree()
+		public List<Node> Subtree()
 		{
-			yield return this;
-			foreach (var child in _children.ToList())
+			var list = new List<Node>();
+			Collect(list);
+			return list;
+		}
+
+		private void Collect(List<Node> list)
+		{
+			list.Add(this);
+			foreach (var child in _children)
 			{
-				foreach (var n in child.Subtree())
-				{
-					yield return n;
-				}
+				child.Collect(list);
 			}
 		}
+
+		internal Node Child(string name) => _byName.TryGetValue(name, out var n) ? n : null;
 
 		public Node GetNode(NodePath path) => Find(path.ToString());
 
@@ -204,7 +216,7 @@ namespace Godot
 			Node cur = this;
 			for (int i = 0; i < steps.Length; i++)
 			{
-				Node next = cur._children.FirstOrDefault(c => c.Name == steps[i]);
+				Node next = cur.Child(steps[i]);
 				if (next == null)
 				{
 					next = i == steps.Length - 1 ? (Node)Activator.CreateInstance(typeof(T)) : new Node();
@@ -221,7 +233,7 @@ namespace Godot
 			Node cur = this;
 			foreach (var step in path.Split('/'))
 			{
-				cur = cur?._children.FirstOrDefault(c => c.Name == step);
+				cur = cur?.Child(step);
 			}
 			if (cur == null)
 			{
