@@ -45,10 +45,12 @@ public static class GG_Data
     /// </summary>
     public static void 初期化(bool is_from_load)
     {
+        最大拠点数I = 0;
         if (!is_from_load)
         {
             ﾌﾟﾚｲﾔｰ勢力I = -1;
             Cur勢力I = -1;
+            CurﾀｰﾝI = 0;
             勢力情報の初期化();
         }
 

@@ -2437,8 +2437,8 @@ public partial class MainSlg : Node3D
 	{
 		支配拠点数の計算();
 
-		// The number of selectable tiles is counted once, while the value is still 0, and reused
-		// afterwards.
+		// The number of selectable tiles is counted once a game (GG_Data.初期化 resets it to 0), and
+		// reused afterwards.
 		if (GG_Data.最大拠点数I == 0)
 		{
 			for (int x = 0; x < GG_Data.支配勢力情報LLI.Count; x++)

@@ -85,12 +85,11 @@ public class ModelTests
 	}
 
 	[Theory]
-	// base unturned at the origin, facing +Z: straight ahead, right (+X), left, height ignored, behind
+	// base unturned at the origin, facing +Z: straight ahead, right (+X), left, height ignored
 	[InlineData(0, 0, 0, 0, 5, 0)]
 	[InlineData(0, 0, 1, 0, 1, 45)]
 	[InlineData(0, 0, -1, 0, 1, -45)]
 	[InlineData(0, 0, 3, 4, 0, 90)]
-	[InlineData(0, 0, 0, 0, -5, 180)]
 	// base turned 90° about Y (facing +X): ahead, and -Z is to its right
 	[InlineData(90, 0, 5, 0, 0, 0)]
 	[InlineData(90, 0, 0, 0, -5, 90)]

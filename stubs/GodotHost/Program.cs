@@ -35,6 +35,7 @@ namespace GodotHost
 		{
 			StandIn.Time = 0;
 			StandIn.MousePosition = Vector2.Zero;
+			Sound.Instance?.Stop();
 			var sound = Sound.Instance ?? new Sound { Name = "Sound" };
 			sound.Parent?.RemoveChild(sound);
 			SceneTree.Create(new GlobalNode { Name = "GlobalNode" }, sound);
@@ -142,6 +143,18 @@ namespace GodotHost
 		/// <summary>Runs one typed command.</summary>
 		public static void Run(string line)
 		{
+			try
+			{
+				Command(line);
+			}
+			catch (Exception e) when (e is FormatException or IndexOutOfRangeException or OverflowException)
+			{
+				StandIn.Output("bad command: " + line);
+			}
+		}
+
+		static void Command(string line)
+		{
 			var args = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			if (args.Length == 0 || args[0].StartsWith('#')) return;
 			switch (args[0])
@@ -182,7 +195,14 @@ namespace GodotHost
 
 		public static int Main(string[] args)
 		{
-			TextReader input = args.Length > 0 ? File.OpenText(args[0]) : Console.In;
+			int a = 0;
+			if (args.Length >= 2 && args[0] == "--start")
+			{
+				// ModeCtrl.StartMode, the game's setting for the scene it opens first.
+				ModeCtrl.StartMode = Enum.Parse<ModeCtrl.NEXT_MODE>(args[1]);
+				a = 2;
+			}
+			TextReader input = args.Length > a ? File.OpenText(args[a]) : Console.In;
 			if (!Boot())
 			{
 				StandIn.Error("the game's entry point returned false");

@@ -53,7 +53,7 @@ namespace Godot.Bridge
 
 	public static class ScriptManagerBridge
 	{
-		public static readonly List<Type> ScriptTypes = new();
+		internal static readonly List<Type> ScriptTypes = new();
 
 		public static void LookupScriptsInAssembly(Assembly assembly)
 		{

@@ -13,13 +13,13 @@ namespace Godot
 		public static SceneTree Instance { get; private set; }
 		public Viewport Root { get; } = new Viewport { Name = "root", IsInTree = true, IsReady = true };
 		public Node CurrentScene { get; private set; }
-		public int? ExitCode { get; private set; }
+		internal int? ExitCode { get; private set; }
 
 		private readonly List<Node> _freeQueue = new();
 		private PackedScene _nextScene;
 
 		/// <summary>A fresh tree: the autoloads in order, then nothing until a scene is opened.</summary>
-		public static SceneTree Create(params Node[] autoloads)
+		internal static SceneTree Create(params Node[] autoloads)
 		{
 			Instance = new SceneTree();
 			foreach (var node in autoloads)
@@ -51,7 +51,7 @@ namespace Godot
 		}
 
 		/// <summary>Opens a scene at once, in place of the current one.</summary>
-		public void OpenScene(PackedScene scene)
+		internal void OpenScene(PackedScene scene)
 		{
 			if (CurrentScene != null)
 			{
@@ -63,7 +63,7 @@ namespace Godot
 		}
 
 		/// <summary>One frame: every node processes in tree order, then frees and the scene change.</summary>
-		public void Frame(double delta)
+		internal void Frame(double delta)
 		{
 			StandIn.Time += delta;
 			foreach (var node in Root.Subtree())
@@ -97,16 +97,16 @@ namespace Godot
 	{
 		private static readonly Dictionary<string, PackedScene> Registry = new();
 		private readonly Func<Node> _build;
-		public string Path { get; }
+		internal string Path { get; }
 
-		public PackedScene(string path, Func<Node> build)
+		internal PackedScene(string path, Func<Node> build)
 		{
 			Path = path;
 			_build = build;
 		}
 
 		/// <summary>Makes a scene loadable under its res:// path, as the project's scene files are.</summary>
-		public static void Register(string path, Func<Node> build) => Registry[path] = new PackedScene(path, build);
+		internal static void Register(string path, Func<Node> build) => Registry[path] = new PackedScene(path, build);
 
 		internal static PackedScene Find(string path) => Registry.TryGetValue(path, out var s) ? s : null;
 
@@ -152,7 +152,7 @@ namespace Godot
 	/// What the start sets and reads around the engine: this frame's input, the game time, and the
 	/// event lines (scene changes, sounds, alerts, errors, quit) with the game time.
 	/// </summary>
-	public static class StandIn
+	internal static class StandIn
 	{
 		public static double Time;
 		public static Vector2 MousePosition;

@@ -100,8 +100,8 @@ namespace Godot
 		internal bool IsReady;
 
 		public string Name { get; set; } = "";
-		public Node Parent => _parent;
-		public IReadOnlyList<Node> Children => _children;
+		internal Node Parent => _parent;
+		internal IReadOnlyList<Node> Children => _children;
 
 		public virtual void _Ready() { }
 		public virtual void _Process(double delta) { }
@@ -189,7 +189,7 @@ namespace Godot
 		}
 
 		/// <summary>This node and its descendants, parent before children.</summary>
-		public List<Node> Subtree()
+		internal List<Node> Subtree()
 		{
 			var list = new List<Node>();
 			Collect(list);
@@ -316,7 +316,6 @@ namespace Godot
 	public class Control : CanvasItem
 	{
 		private readonly Dictionary<string, Color> _colors = new();
-		public Vector2 Position { get; set; }
 		public Color GetThemeColor(StringName name, StringName themeType = null) =>
 			_colors.TryGetValue(name.ToString(), out var c) ? c : new Color(1, 1, 1, 1);
 		public void AddThemeColorOverride(StringName name, Color color) => _colors[name.ToString()] = color;
@@ -341,7 +340,7 @@ namespace Godot
 		public event Action Pressed;
 
 		/// <summary>What a click on the button does: the engine raises Pressed.</summary>
-		public void EmitPressed()
+		internal void EmitPressed()
 		{
 			foreach (var d in Pressed?.GetInvocationList() ?? Array.Empty<Delegate>())
 			{
@@ -469,7 +468,7 @@ namespace Godot
 		{
 			var result = new Collections.Dictionary();
 			Vector3 a = parameters.From, b = parameters.To;
-			if ((a.Y >= 0) != (b.Y >= 0) || a.Y == 0)
+			if (Math.Min(a.Y, b.Y) <= 0 && Math.Max(a.Y, b.Y) >= 0)
 			{
 				float t = a.Y == b.Y ? 0 : a.Y / (a.Y - b.Y);
 				result["position"] = a + t * (b - a);

@@ -39,7 +39,6 @@ namespace Godot
 		public readonly float Length() => MathF.Sqrt(X * X + Y * Y);
 		public readonly Vector2 Normalized() { float l = Length(); return l == 0 ? this : new Vector2(X / l, Y / l); }
 		public static Vector2 operator -(Vector2 left, Vector2 right) => new Vector2(left.X - right.X, left.Y - right.Y);
-		public static Vector2 operator +(Vector2 left, Vector2 right) => new Vector2(left.X + right.X, left.Y + right.Y);
 		public static Vector2 operator *(Vector2 vec, float scale) => new Vector2(vec.X * scale, vec.Y * scale);
 		public override readonly string ToString() => $"({X}, {Y})";
 	}
@@ -75,10 +74,9 @@ namespace Godot
 	{
 		public Vector3 X, Y, Z;
 		public Basis(Vector3 x, Vector3 y, Vector3 z) { X = x; Y = y; Z = z; }
-		public static Basis Identity => new Basis(new Vector3(1, 0, 0), new Vector3(0, 1, 0), new Vector3(0, 0, 1));
 
 		/// <summary>Godot's default Euler order YXZ: the basis is Ry * Rx * Rz.</summary>
-		public static Basis FromEuler(Vector3 e)
+		internal static Basis FromEuler(Vector3 e)
 		{
 			Basis rx = new Basis(new Vector3(1, 0, 0), new Vector3(0, MathF.Cos(e.X), MathF.Sin(e.X)), new Vector3(0, -MathF.Sin(e.X), MathF.Cos(e.X)));
 			Basis ry = new Basis(new Vector3(MathF.Cos(e.Y), 0, -MathF.Sin(e.Y)), new Vector3(0, 1, 0), new Vector3(MathF.Sin(e.Y), 0, MathF.Cos(e.Y)));
@@ -86,9 +84,9 @@ namespace Godot
 			return ry * rx * rz;
 		}
 
-		public readonly Vector3 Xform(Vector3 v) => v.X * X + v.Y * Y + v.Z * Z;
+		internal readonly Vector3 Xform(Vector3 v) => v.X * X + v.Y * Y + v.Z * Z;
 		/// <summary>Inverse for an orthonormal basis.</summary>
-		public readonly Vector3 XformInv(Vector3 v) => new Vector3(X.Dot(v), Y.Dot(v), Z.Dot(v));
+		internal readonly Vector3 XformInv(Vector3 v) => new Vector3(X.Dot(v), Y.Dot(v), Z.Dot(v));
 		public static Basis operator *(Basis a, Basis b) => new Basis(a.Xform(b.X), a.Xform(b.Y), a.Xform(b.Z));
 	}
 
@@ -106,7 +104,7 @@ namespace Godot
 		private readonly object _value;
 		public Type VariantType { get; }
 		private Variant(Type type, object value) { VariantType = type; _value = value; }
-		public object Obj => _value;
+		internal object Obj => _value;
 
 		public static implicit operator Variant(bool from) => new Variant(Type.Bool, from);
 		public static implicit operator Variant(int from) => new Variant(Type.Int, (long)from);
@@ -122,7 +120,7 @@ namespace Godot
 
 		public static Variant From<T>(in T from) => FromObject(from);
 
-		public static Variant FromObject(object value) => value switch
+		internal static Variant FromObject(object value) => value switch
 		{
 			null => default,
 			Variant v => v,
@@ -142,7 +140,7 @@ namespace Godot
 		public T As<T>() => (T)To(typeof(T));
 
 		/// <summary>Converts the held value to a C# type, as the engine's marshalling does.</summary>
-		public object To(System.Type type)
+		internal object To(System.Type type)
 		{
 			if (type == typeof(Variant)) return this;
 			if (_value == null) return type.IsValueType ? Activator.CreateInstance(type) : null;
