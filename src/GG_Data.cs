@@ -49,6 +49,7 @@ public static class GG_Data
         {
             ﾌﾟﾚｲﾔｰ勢力I = -1;
             Cur勢力I = -1;
+            CurﾀｰﾝI = 0;
             勢力情報の初期化();
         }
 

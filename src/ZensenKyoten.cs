@@ -66,7 +66,7 @@ public class ZensenKyoten
 		// the right does not set the flag.
 		if(sdata_cpu.隣接勢力番号の取得(po, -1, 0) == snum)
 		{
-			Point	fri_po							= sdata_cpu.隣接拠点の取得(po, -1, 0);
+			Point	fri_po							= new Point(po.X - 1, po.Y);
 
 			for(int LI = 0; LI < sdata.ﾕﾆｯﾄL.Count; LI++)
 			{
