@@ -1703,7 +1703,7 @@ public partial class MainSlg : Node3D
 		// With no placed units, max_hp is 0, the ratio is NaN and the comparison is false, so no
 		// reinforcement happens. Otherwise total HP must be below 70%. The chance is 1 in
 		// rand_source: certain on げきむず, 1 in 5 on 簡単.
-		if (es.増兵ｺｽﾄの計算() >= es.資金I && now_hp / max_hp < 0.7f)
+		if (es.資金I >= es.増兵ｺｽﾄの計算() && now_hp / max_hp < 0.7f)
 		{
 			var rand_source = 5;
 			switch (GG_Data.ｹﾞｰﾑ難易度)

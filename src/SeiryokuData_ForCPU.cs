@@ -408,7 +408,7 @@ public class SeiryokuData_ForCPU
 				continue;
 			}
 
-			if (rin_num == GG_Data.ﾌﾟﾚｲﾔｰ勢力I)
+			if (隣接勢力LI[rin_num] == GG_Data.ﾌﾟﾚｲﾔｰ勢力I)
 			{
 				//ﾌﾟﾚｲﾔｰ勢力の時は難易度で調整
 				switch (GG_Data.ｹﾞｰﾑ難易度)

@@ -116,14 +116,34 @@ public class TurnRuleTests
 	[InlineData(1, -1, 47)]  // then the independents
 	[InlineData(9, -1, 8)]   // else the rival with most tiles
 	[InlineData(9, 16, 16)]
+	[InlineData(9, 1, 8)]    // the player's difficulty scales no other rival's count
 	public void CPU_attacks_the_player_then_independents_then_the_largest_rival(int snum, int player, int target)
 	{
 		Scenario(player);
+		GG_Data.ｹﾞｰﾑ難易度 = GG_Data.GAME_LEVEL.難しい;
 		new MainSlg().支配拠点数の計算();
 		var cpu = GG_Data.勢力L_ForCPU[snum];
 		cpu.隣接勢力の確認();
 		cpu.攻撃対象勢力の選定();
 		Assert.Equal(target, cpu.攻撃対象勢力I);
+	}
+
+	[Fact]
+	public void CPU_reinforces_damaged_units_when_it_can_pay()
+	{
+		Scenario(0);
+		GG_Data.ｹﾞｰﾑ難易度 = GG_Data.GAME_LEVEL.げきむず;  // the 1-in-1 chance
+		var s = GG_Data.勢力L[1];
+		s.ﾕﾆｯﾄL.Clear();
+		Put(1, 7, 4, 100, 0);
+		s.ﾕﾆｯﾄL[0].HP_I = 50;                  // below 70 %
+		s.資金I = 500;
+		Assert.False(new MainSlg().内政処理(1));
+		Assert.Equal(70, s.ﾕﾆｯﾄL[0].HP_I);    // infantry regain max HP / 5
+		Assert.Equal(490, s.資金I);            // the cost is max HP / 10
+		s.資金I = 5;
+		new MainSlg().内政処理(1);
+		Assert.Equal(70, s.ﾕﾆｯﾄL[0].HP_I);
 	}
 
 	static void Put(int snum, int x, int z, int hp, float morale, SKILL skill = SKILL.NO)
