@@ -121,15 +121,14 @@ public partial class FirstSelectInterface : Control{
 
 	//NORMAL限定
 	public void ButtonFunc_開始(){
-		GG_Data.MainSlg_Ref.ﾒｲﾝInterface.ﾀｰﾝ最初のﾎﾞﾀﾝ有効無効化処理(false);
-		GG_Data.MainSlg_Ref.ﾒｲﾝInterface.ｹﾞｰﾑ開始時の初期化();
 		// Frame 47 marks "no faction chosen"; each scenario button resets the sprite to 47, so
-		// Start only plays the cancel sound until a faction is picked on the map. Both
-		// GG_Data.MainSlg_Ref calls above still run on that early return.
+		// Start only plays the cancel sound until a faction is picked on the map.
 		if(勢力名Tex.Frame == 47){	//選択してない場合
 			Sound.Instance.Play(Sound.SOUND_TYPE.CANCEL);
 			return;
 		}
+		GG_Data.MainSlg_Ref.ﾒｲﾝInterface.ﾀｰﾝ最初のﾎﾞﾀﾝ有効無効化処理(false);
+		GG_Data.MainSlg_Ref.ﾒｲﾝInterface.ｹﾞｰﾑ開始時の初期化();
 		Sound.Instance.Play(Sound.SOUND_TYPE.SELECT);
 		//めんど過ぎてSwitchでは無理なので比較していくｗ
 		if(難易度_簡単Button.ButtonPressed == true  )	GG_Data.ｹﾞｰﾑ難易度 = GG_Data.GAME_LEVEL.簡単;
