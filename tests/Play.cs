@@ -27,6 +27,9 @@ public static class Play
 		Assert.True(Start.Boot());
 		ModeCtrl.StartMode = startMode;
 		ModeCtrl.NextMode = ModeCtrl.NEXT_MODE.LOGO;
+		// As in a new process: no waiting unit held.
+		GG_Data.選択中の待機ﾕﾆｯﾄ_勢力ﾃﾞｰﾀ番号 = -1;
+		GG_Data.選択中の待機ﾕﾆｯﾄ_WaitUnit番号 = -1;
 		Start.Open();
 	}
 
