@@ -88,8 +88,13 @@ namespace GodotHost
 
 		static string PathOf(Node node) => node == Scene ? "." : node.Parent == Scene ? node.Name : PathOf(node.Parent) + "/" + node.Name;
 
+		/// <summary>
+		/// A click on the button: a frame with the pointer on it, a frame with the button down, and
+		/// Pressed on the release (a button's default action mode), then that frame.
+		/// </summary>
 		static void Press(string path)
 		{
+			Frames(2);
 			if (Find(path) is not BaseButton button)
 			{
 				StandIn.Output("press: no button " + path);
