@@ -18,10 +18,9 @@ public class MapTests
 	}
 
 	/// <summary>A new game in scenario 1 playing faction 0 (ﾌﾞﾗｰﾒﾝ, tile 3 3).</summary>
-	static MainSlg NewGame()
+	static MainSlg NewGameMap()
 	{
-		ToFactionWindow();
-		Run("press " + Win + "ﾏｯﾌﾟから選択ﾎﾞﾀﾝ", "wait 2", "tile 3 3", "click", "wait 2", "press " + Win + "ゲーム開始Button", "wait 2");
+		NewGame();
 		return GG_Data.MainSlg_Ref;
 	}
 
@@ -131,7 +130,7 @@ public class MapTests
 	[Fact]
 	public void Place_a_waiting_unit_on_an_own_free_tile()
 	{
-		var map = NewGame();
+		var map = NewGameMap();
 		var u = GG_Data.勢力L[0].ﾕﾆｯﾄL[0];
 		Run("click 74 649", "wait 0.1");
 		Assert.Equal(MainSlg.STATUS.UNIT_SETTING, map.CurStatus);
@@ -153,7 +152,7 @@ public class MapTests
 	[Fact]
 	public void Move_onto_an_adjacent_tile_takes_it_and_the_last_tile_brings_units()
 	{
-		var map = NewGame();
+		var map = NewGameMap();
 		var u = Put(0, 0, 6, 3);
 		// Faction 1 is left with one tile, 7 3.
 		for (int x = 0; x < 41; x++)
@@ -173,7 +172,7 @@ public class MapTests
 	[Fact]
 	public void Attack_an_adjacent_enemy_unit_applies_the_battle()
 	{
-		var map = NewGame();
+		var map = NewGameMap();
 		var me = Put(0, 0, 6, 3);
 		var foe = Put(1, 2, 7, 3);
 		foe.HP_I = 50;

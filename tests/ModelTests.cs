@@ -6,15 +6,6 @@ using static Play;
 
 public class ModelTests
 {
-	/// <summary>A new game in scenario 1 on the faction of tile (3, 3), through typed commands.</summary>
-	static void NewGame()
-	{
-		Begin();
-		Run("wait 3", "press Button_初めから", "wait 5", "click", "wait 2", "click", "wait 2", "click", "wait 6",
-			"press FirstSelectInterface/MainWindow/ﾏｯﾌﾟから選択ﾎﾞﾀﾝ", "wait 2", "tile 3 3", "click", "wait 2",
-			"press FirstSelectInterface/MainWindow/ゲーム開始Button", "wait 2");
-	}
-
 	static Variant Blend(UnitSet unit) =>
 		unit.Objﾃﾞｰﾀ.GetNode<AnimationTree>("AnimationTree").Get("parameters/Blend2/blend_amount");
 

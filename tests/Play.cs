@@ -33,6 +33,19 @@ public static class Play
 		Start.Open();
 	}
 
+	/// <summary>A new game in scenario 1 on faction 0 (tile 3 3), from a fresh start or from Title.</summary>
+	public static void NewGame(bool begin = true)
+	{
+		if (begin)
+		{
+			Begin();
+		}
+		Run("wait 3", "press Button_初めから", "wait 5", "click", "wait 2", "click", "wait 2", "click", "wait 4",
+			"press FirstSelectInterface/MainWindow/ﾏｯﾌﾟから選択ﾎﾞﾀﾝ", "wait 2", "tile 3 3", "click", "wait 2",
+			"press FirstSelectInterface/MainWindow/ゲーム開始Button", "wait 2");
+		Assert.Equal(0, GG_Data.ﾌﾟﾚｲﾔｰ勢力I);
+	}
+
 	public static void Run(params string[] commands)
 	{
 		foreach (var command in commands)

@@ -96,7 +96,7 @@ public class TurnRuleTests
 
 		// In the policy window, the chosen policy takes its waiting level; the one left drops to 0
 		// and the others halve.
-		Turn.NewGame();
+		NewGame();
 		var me = Turn.Me;
 		me.戦意I = 20;
 		me.内政待機ﾚﾍﾞﾙLI.Clear();
@@ -182,7 +182,7 @@ public class TurnRuleTests
 	[Fact]
 	public void CPU_turn_on_a_new_game_routes_a_rear_unit_and_places_units_by_urgency()
 	{
-		Turn.NewGame();
+		NewGame();
 		var cpu = GG_Data.勢力L[1];
 		// The player's mage on (6, 4) makes faction 1's base (7, 4) the most urgent; faction 1's
 		// first unit stands inside its land on (9, 4), two tiles from its front at x = 11.

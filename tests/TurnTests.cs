@@ -10,19 +10,6 @@ public static class Turn
 	public static SeiryokuData Me => GG_Data.勢力L[0];
 	public static MainSlg Slg => GG_Data.MainSlg_Ref;
 
-	/// <summary>From a fresh start, or from the Title scene already open.</summary>
-	public static void NewGame(bool begin = true)
-	{
-		if (begin)
-		{
-			Begin();
-		}
-		Run("wait 3", "press Button_初めから", "wait 5", "click", "wait 2", "click", "wait 2", "click", "wait 4",
-			"press FirstSelectInterface/MainWindow/ﾏｯﾌﾟから選択ﾎﾞﾀﾝ", "wait 2", "tile 3 3", "click", "wait 2",
-			"press FirstSelectInterface/MainWindow/ゲーム開始Button", "wait 2");
-		Assert.Equal(0, GG_Data.ﾌﾟﾚｲﾔｰ勢力I);
-	}
-
 	/// <summary>Presses フェイズ終了 and runs frames until the player's next turn (at most 60 s).</summary>
 	public static void EndPhase()
 	{
@@ -49,7 +36,7 @@ public class TurnTests
 	[Fact]
 	public void End_phase_runs_CPU_rounds_with_a_staged_attack_and_the_HUD_counts_turns()
 	{
-		Turn.NewGame();
+		NewGame();
 		Run("click 350 649", "tile 6 3", "click");
 		var mage = Turn.Me.ﾕﾆｯﾄL[3];
 		Assert.Equal(new Point(6, 3), mage.ﾕﾆｯﾄ座標P);
@@ -80,7 +67,7 @@ public class TurnTests
 	[Fact]
 	public void Policy_window_sets_policy_costs_morale_or_ends_turn_and_right_click_changes_nothing()
 	{
-		Turn.NewGame();
+		NewGame();
 		var me = Turn.Me;
 		me.戦意I = 30;
 		Run("press Interface/内政ﾎﾞﾀﾝ", "wait 1", "rclick", "wait 1");
@@ -108,7 +95,7 @@ public class TurnTests
 	[Fact]
 	public void Reinforce_heals_for_funds_and_mobilise_frees_units_for_morale_once_a_turn()
 	{
-		Turn.NewGame();
+		NewGame();
 		var me = Turn.Me;
 		Run("press Interface/増兵ﾎﾞﾀﾝ", "press Interface/動員ﾎﾞﾀﾝ");
 		Assert.True(Saw("press: Interface/増兵ﾎﾞﾀﾝ is disabled"));
@@ -145,7 +132,7 @@ public class TurnTests
 	[Fact]
 	public void Unit_list_pages_wrap_with_more_than_ten_units_and_are_disabled_otherwise()
 	{
-		Turn.NewGame();
+		NewGame();
 		Run("press Interface/ﾕﾆｯﾄﾘｽﾄ_NextButton", "press Interface/ﾕﾆｯﾄﾘｽﾄ_PrevButton");
 		Assert.True(Saw("press: Interface/ﾕﾆｯﾄﾘｽﾄ_NextButton is disabled"));
 		Assert.True(Saw("press: Interface/ﾕﾆｯﾄﾘｽﾄ_PrevButton is disabled"));
@@ -171,7 +158,7 @@ public class TurnTests
 	[Fact]
 	public void Player_without_bases_at_turn_start_gets_game_over_then_title()
 	{
-		Turn.NewGame();
+		NewGame();
 		var foe = GG_Data.勢力L[1].ﾕﾆｯﾄL[0];
 		Turn.Slg.ﾕﾆｯﾄｾｯﾄ(1, foe, 7, 1, false);
 		foreach (var po in Turn.Me.支配拠点PL.ToList())
@@ -188,7 +175,7 @@ public class TurnTests
 		Assert.Equal("Title", Scene.Name);
 		Assert.True(Saw("sound Music_Title"));
 		// A new game from there starts again at turn 0.
-		Turn.NewGame(false);
+		NewGame(false);
 		Run("show");
 		Assert.Equal("  frames Interface/ﾀｰﾝ数suuji: 0", Turn.Last("ﾀｰﾝ数suuji"));
 		Turn.NoFault();

@@ -81,7 +81,7 @@ namespace GodotHost
 			Node cur = Scene;
 			foreach (var step in path.Split('/'))
 			{
-				cur = cur?.Children.FirstOrDefault(c => c.Name == step);
+				cur = cur?.Child(step);
 			}
 			return cur;
 		}
