@@ -18,9 +18,10 @@ public partial class DdFunc : Node
 		// Angle is measured from the base node's local +Z axis, giving an unsigned value in
 		// radians from 0 to pi.
 		float angle = GetAngleToTarget(base_node.GlobalPosition, proj, base_node.GlobalBasis.Z);
-		// The sign comes from the target's local X: positive to the right, negative to the left,
-		// and 0 when the target is exactly ahead or behind, which also zeroes the angle.
-		return Math.Sign(base_node.ToLocal(tar_node.GlobalPosition).X) * angle;
+		// The sign comes from the target's local X: positive to the right, negative to the left.
+		// Exactly ahead gives 0, exactly behind pi, and no horizontal offset at all 0.
+		var local = base_node.ToLocal(tar_node.GlobalPosition);
+		return local.X == 0 ? (local.Z < 0 ? (float)Math.PI : 0) : Math.Sign(local.X) * angle;
 	}
 
 	private Vector3 GetProjected(Vector3 pos_v, Vector3 normal_v)

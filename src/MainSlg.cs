@@ -603,6 +603,7 @@ public partial class MainSlg : Node3D
 				case STATUS.UNIT_MOVE:
 					ﾕﾆｯﾄｾｯﾄ_ForSet.Position =
 						ﾕﾆｯﾄｾｯﾄ座標取得(選択中ﾀｲﾙ番号P.X, 選択中ﾀｲﾙ番号P.Y);
+					ﾕﾆｯﾄｾｯﾄ_ForSet.ﾕﾆｯﾄ向き変更(ﾕﾆｯﾄｾｯﾄ_ForSet.ﾕﾆｯﾄﾃﾞｰﾀ_Ref.ﾕﾆｯﾄ向き);
 					選択中ﾀｲﾙ番号P.X = -1;
 					選択中ﾀｲﾙ番号P.Y = -1;
 					選択中ﾕﾆｯﾄ番号I = -1;
@@ -1631,36 +1632,36 @@ public partial class MainSlg : Node3D
 					{
 						break;
 					}
+				}
+			}
 
-					// Once per faction turn, when every placed unit has acted, a faction with at
-					// least 20 morale mobilises and loops again. Is動員処理済B_敵勢力 is cleared whenever
-					// the current faction changes.
-					if (is_loop == false)
+			// Once per faction turn, when every placed unit has acted, a faction with at
+			// least 20 morale mobilises and loops again. Is動員処理済B_敵勢力 is cleared whenever
+			// the current faction changes.
+			if (is_loop == false)
+			{
+				if (Is動員処理済B_敵勢力 == false)
+				{
+					var is_all_unit_moved = true;
+					foreach (var u in GG_Data.勢力L[GG_Data.Cur勢力I].ﾕﾆｯﾄL)
 					{
-						if (Is動員処理済B_敵勢力 == false)
+						if (u.ﾕﾆｯﾄ座標P != Point.Empty)
 						{
-							var is_all_unit_moved = true;
-							foreach (var u in GG_Data.勢力L[GG_Data.Cur勢力I].ﾕﾆｯﾄL)
+							if (u.Is未行動B)
 							{
-								if (u.ﾕﾆｯﾄ座標P != Point.Empty)
-								{
-									if (u.Is未行動B)
-									{
-										is_all_unit_moved = false;
+								is_all_unit_moved = false;
 
-										break;
-									}
-								}
+								break;
 							}
+						}
+					}
 
-							if (is_all_unit_moved)
-							{
-								if (敵勢力の動員処理(GG_Data.Cur勢力I))
-								{
-									Is動員処理済B_敵勢力 = true;
-									is_loop = true;
-								}
-							}
+					if (is_all_unit_moved)
+					{
+						if (敵勢力の動員処理(GG_Data.Cur勢力I))
+						{
+							Is動員処理済B_敵勢力 = true;
+							is_loop = true;
 						}
 					}
 				}
@@ -2079,9 +2080,8 @@ public partial class MainSlg : Node3D
 			battle_result.戦意_攻撃元I = 5f;
 		}
 
-		// The defender loses no morale, but its value is truncated to a whole number, so 3.7
-		// becomes 3.
-		battle_result.戦意_攻撃先I = (int)tar_u.戦意F;
+		// The defender loses no morale.
+		battle_result.戦意_攻撃先I = tar_u.戦意F;
 		if (battle_result.Isﾕﾆｯﾄ削除_攻撃先)
 		{
 			battle_result.戦意_攻撃先I = 5f;
@@ -2728,6 +2728,7 @@ public partial class MainSlg : Node3D
 					break;
 				case STATUS.ATTACK_ENEMY:
 					Baseﾕﾆｯﾄ.行動ﾌﾗｸﾞｾｯﾄ処理(true);
+					GG_Data.MainSlg_Ref.ｴﾌｪｸﾄ終了数I = 0;
 					EffectController eff = (EffectController)GG_Data.MainSlg_Ref.EffectCtrl_Base.Instantiate();
 					eff.攻撃ｴﾌｪｸﾄｾｯﾄ(
 						Baseﾕﾆｯﾄ.ｾｯﾄ中ﾕﾆｯﾄﾃﾞｰﾀ.ﾕﾆｯﾄﾀｲﾌﾟ,

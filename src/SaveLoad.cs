@@ -193,8 +193,8 @@ public partial class SaveLoad : Control
 
 		//日時
 		DateTime now = System.DateTime.Now;
-		// Hour and minute are not zero-padded, so 9:05 is written as "9:5".
-		string stsavetime = now.ToString("yyyy/MM/dd ") + now.Hour + ":" + now.Minute;
+		// The hour is not zero-padded; the minute is, so 9:05 is written as "9:05".
+		string stsavetime = now.ToString("yyyy/MM/dd ") + now.Hour + ":" + now.Minute.ToString("00");
 		sw.Write(stsavetime);
 
 		//先行情報
@@ -371,14 +371,14 @@ public partial class SaveLoad : Control
 			}
 			int ﾕﾆｯﾄ数I = sr.ReadInt();
 			int 不足数I;
-			// Only a positive shortfall adds placeholder units; if the list is already longer, the
-			// extra units are kept and only the first count entries are overwritten.
+			// Only a positive shortfall adds units, from the start templates in the order play added
+			// them; if the list is already longer, the extra units are kept and only the first count
+			// entries are overwritten.
 			if ((不足数I = ﾕﾆｯﾄ数I - GG_Data.勢力L[勢力番号I].ﾕﾆｯﾄL.Count) != 0)
 			{
 				for (int iD = 0; iD < 不足数I; iD++)
 				{
-					UnitData 初期ﾕﾆｯﾄ = new UnitData(1, 1, 1f, UnitData.UNIT_TYPE.歩兵, UnitSet.DIRECTION.UP, UnitData.SKILL.NO, GG_Data.勢力L[iL]);
-					GG_Data.勢力L[勢力番号I].ﾕﾆｯﾄL.Add(初期ﾕﾆｯﾄ);
+					GG_Data.勢力L[勢力番号I].ﾕﾆｯﾄ追加();
 				}
 			}
 			for (int iD = 0; iD < ﾕﾆｯﾄ数I; iD++)

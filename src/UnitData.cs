@@ -118,10 +118,14 @@ public class UnitData
 	//ﾀｰﾝ最初の処理
 	public void ﾀｰﾝ最初の処理()
 	{
-		Is未行動B								= true;
-
 		// Point.Empty is (0,0) and means "not placed", so a unit actually set at (0,0) is treated
-		// as unplaced.
+		// as unplaced. A placed unit keeps its flag until its own faction's turn start, which
+		// first reads it for the supplies bonus.
+		if(ﾕﾆｯﾄ座標P == Point.Empty)
+		{
+			Is未行動B							= true;
+		}
+
 		if(ﾕﾆｯﾄ座標P != Point.Empty)
 		{//ﾕﾆｯﾄｾｯﾄ中なら戦意とHPを回復する
 			戦意F								+= 1;

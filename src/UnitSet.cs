@@ -237,7 +237,8 @@ public partial class UnitSet : Node3D
     public void 移動での向き補正(Point base_po, Point tar_po)
     {
         Point rhenge_po = new(tar_po.X - base_po.X, tar_po.Y - base_po.Y);
-        var relative_direction = DIRECTION.RIGHT;
+        // A unit that stays on its tile keeps its current facing.
+        var relative_direction = this.方向;
         if (rhenge_po.X == -1 && rhenge_po.Y == 0) relative_direction = DIRECTION.LEFT;
         else if (rhenge_po.X == 1 && rhenge_po.Y == 0) relative_direction = DIRECTION.RIGHT;
         else if (rhenge_po.X == 0 && rhenge_po.Y == -1) relative_direction = DIRECTION.UP;

@@ -81,6 +81,9 @@ public class ModelTests
 	[InlineData(0, 0, 1, 0, 1, 45)]
 	[InlineData(0, 0, -1, 0, 1, -45)]
 	[InlineData(0, 0, 3, 4, 0, 90)]
+	// straight behind, and straight above with no horizontal offset
+	[InlineData(0, 0, 0, 0, -5, 180)]
+	[InlineData(0, 0, 0, 5, 0, 0)]
 	// base turned 90° about Y (facing +X): ahead, and -Z is to its right
 	[InlineData(90, 0, 5, 0, 0, 0)]
 	[InlineData(90, 0, 0, 0, -5, 90)]
@@ -102,5 +105,20 @@ public class ModelTests
 		Assert.Equal(0f, ddfunc.GetRotateAngleY(base_node, At(10, 0, -7)), 4);
 		Assert.Equal(MathF.PI / 4, ddfunc.GetRotateAngleY(base_node, At(9, 0, -3)), 4);
 		Assert.Equal(-MathF.PI / 2, ddfunc.GetRotateAngleY(base_node, At(0, 5, 2, At(-5, 0, 0, parent))), 4);
+	}
+
+	[Fact]
+	public void A_cancelled_move_turns_the_model_back_and_a_unit_that_stays_keeps_its_facing()
+	{
+		NewGame();
+		var u = GG_Data.勢力L[0].ﾕﾆｯﾄL[0];
+		GG_Data.MainSlg_Ref.ﾕﾆｯﾄｾｯﾄ(0, u, 3, 4, false);
+		var model = u.ｾｯﾄ中ﾕﾆｯﾄﾃﾞｰﾀ;
+		model.ﾕﾆｯﾄ向き変更(UnitSet.DIRECTION.UP);
+		Run("tile 3 4", "click", "wheel up", "rclick", "wait 0.1");
+		Assert.Equal((UnitSet.DIRECTION.UP, UnitSet.DIRECTION.UP, 0f), (model.方向, u.ﾕﾆｯﾄ向き, model.Rotation.Y));
+		Run("tile 3 4", "click", "wheel up", "click", "wait 0.1");
+		Assert.Equal((new System.Drawing.Point(3, 4), false), (u.ﾕﾆｯﾄ座標P, u.Is未行動B));
+		Assert.Equal((UnitSet.DIRECTION.LEFT, UnitSet.DIRECTION.LEFT, -4.712389f), (model.方向, u.ﾕﾆｯﾄ向き, model.Rotation.Y));
 	}
 }

@@ -64,6 +64,8 @@ public class SaveRuleTests
 			u = s.ﾕﾆｯﾄL[^1];
 			Assert.Equal((90, 45, 2.5f, UnitData.UNIT_TYPE.魔術師, UnitSet.DIRECTION.DOWN, UnitData.SKILL.防御Lv1, new Point(10, 12), true),
 				(u.MaxHP_I, u.HP_I, u.戦意F, u.ﾕﾆｯﾄType, u.ﾕﾆｯﾄ向き, u.ﾕﾆｯﾄｽｷﾙ, u.ﾕﾆｯﾄ座標P, u.Is未行動B));
+			// The unit beyond the start roster comes from the first start template, as in play.
+			Assert.Equal(s.ﾕﾆｯﾄL_初期[0].MaxHP_I, u.MaxHP_初期I);
 			Assert.Equal(GG_Data.勢力L[6].初期資金LI[1], GG_Data.勢力L[6].資金I); // untouched faction
 		}
 		finally
@@ -179,6 +181,35 @@ public class SaveRuleTests
 		{
 			GG_Data.最大拠点数I = 0;
 			GG_Data.ｸﾘｱ条件 = C.拠点数300;
+		}
+	}
+
+	[Fact]
+	public void Save_time_pads_the_minute()
+	{
+		// A time zone file with one offset that puts the local minute at 5.
+		var zone = new byte[54];
+		"TZif"u8.CopyTo(zone);
+		(zone[39], zone[43]) = (1, 4);                      // one type, four name bytes
+		System.Buffers.Binary.BinaryPrimitives.WriteInt32BigEndian(zone.AsSpan(44), (65 - DateTime.UtcNow.Minute) % 60 * 60);
+		"XYZ"u8.CopyTo(zone.AsSpan(50));
+		var path = Path.GetTempFileName();
+		File.WriteAllBytes(path, zone);
+		var tz = Environment.GetEnvironmentVariable("TZ");
+		try
+		{
+			Game(0);
+			Environment.SetEnvironmentVariable("TZ", path);
+			TimeZoneInfo.ClearCachedData();
+			new SaveLoad().Save(11);
+			Assert.Matches(@"^\d{4}/\d\d/\d\d \d{1,2}:0[56]$", new DdFunc.DdSR("save/11.data").ReadString());
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("TZ", tz);
+			TimeZoneInfo.ClearCachedData();
+			File.Delete(path);
+			File.Delete("save/11.data");
 		}
 	}
 }

@@ -66,7 +66,8 @@ public class TurnRuleTests
 			u.ﾕﾆｯﾄ座標P = new Point(3, 3);
 		}
 		u.ﾀｰﾝ最初の処理();
-		Assert.True(u.Is未行動B);
+		// A placed unit keeps its flag for its own faction's turn start.
+		Assert.Equal(!placed, u.Is未行動B);
 		Assert.Equal(new_hp, u.HP_I);
 		Assert.Equal(new_morale, u.戦意F, 3);
 	}
@@ -195,5 +196,42 @@ public class TurnRuleTests
 		// Then ties go to the first front base in tile order.
 		Assert.Equal(new[] { new Point(9, 4), new Point(7, 4), new Point(7, 1), new Point(7, 2), new Point(7, 3) },
 			cpu.ﾕﾆｯﾄL.Select(u => u.ﾕﾆｯﾄ座標P));
+	}
+
+	[Fact]
+	public void CPU_factions_mobilise_and_only_a_turn_with_no_action_earns_supplies()
+	{
+		NewGame();
+		Run("click 74 649", "tile 1 1", "click");     // placing is the player's action this turn
+		int supplies = Turn.Me.物資I;
+		var cpus = GG_Data.勢力L.Skip(1).Take(46).ToList();
+		cpus.ForEach(s => s.戦意I = 300);
+		Turn.EndPhase();
+		Assert.Equal(supplies, Turn.Me.物資I);
+		Turn.EndPhase();                               // the unit stood still
+		Assert.Equal(supplies + 50, Turn.Me.物資I);
+		// Battles and the start of turn only add morale, and no policy can change yet: only
+		// mobilising, once every placed unit has acted, costs morale.
+		Assert.Contains(cpus, s => s.戦意I < 300);
+		Turn.NoFault();
+	}
+
+	[Fact]
+	public void CPU_staged_attack_applies_the_result_after_both_effects()
+	{
+		NewGame();
+		var mage = Turn.Me.ﾕﾆｯﾄL[3];
+		Turn.Slg.ﾕﾆｯﾄｾｯﾄ(0, mage, 6, 3, false);
+		Turn.Slg.ﾕﾆｯﾄｾｯﾄ(1, GG_Data.勢力L[1].ﾕﾆｯﾄL[0], 7, 3, false);
+		Turn.Slg.ｴﾌｪｸﾄ終了数I = 2;                     // as an earlier attack leaves it
+		int hp = mage.HP_I;
+		Run("press Interface/ﾌｪｲｽﾞ終了ﾎﾞﾀﾝ");
+		for (int i = 0; i < 1800 && mage.HP_I == hp; i++)
+		{
+			Run("wait 0.02");
+		}
+		Assert.NotEqual(hp, mage.HP_I);
+		Assert.Empty(Scene.Children.OfType<EffectController>());
+		Assert.Equal(2, Turn.Slg.ｴﾌｪｸﾄ終了数I);
 	}
 }
