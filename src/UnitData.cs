@@ -119,13 +119,8 @@ public class UnitData
 	public void ﾀｰﾝ最初の処理()
 	{
 		// Point.Empty is (0,0) and means "not placed", so a unit actually set at (0,0) is treated
-		// as unplaced. A placed unit keeps its flag until its own faction's turn start, which
-		// first reads it for the supplies bonus.
-		if(ﾕﾆｯﾄ座標P == Point.Empty)
-		{
-			Is未行動B							= true;
-		}
-
+		// as unplaced. A placed unit keeps its acted flag until its own faction's turn start, which
+		// first reads it for the supplies bonus; only an unplaced unit is reset here.
 		if(ﾕﾆｯﾄ座標P != Point.Empty)
 		{//ﾕﾆｯﾄｾｯﾄ中なら戦意とHPを回復する
 			戦意F								+= 1;
@@ -202,6 +197,8 @@ public class UnitData
 		}
 		else
 		{//残HP10%回復　拠点にいなくても「残弾補給」的な意味で回復で
+			Is未行動B							= true;
+
 			float fri_bonus						= 1;
 			if(SeiryokuData_Ref.NumDataI != GG_Data.ﾌﾟﾚｲﾔｰ勢力I)
 			{
