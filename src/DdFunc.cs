@@ -125,7 +125,7 @@ public partial class DdFunc : Node
 		public float ReadFloat(int move = 1)
 		{
 			ﾃﾞｰﾀ位置I += move;
-			return float.Parse(読み込み区切りﾃﾞｰﾀLS[ﾃﾞｰﾀ位置I]);
+			return float.Parse(読み込み区切りﾃﾞｰﾀLS[ﾃﾞｰﾀ位置I], System.Globalization.CultureInfo.InvariantCulture);
 		}
 		public bool ReadBool(int move = 1)
 		{
@@ -136,10 +136,11 @@ public partial class DdFunc : Node
 		public System.Drawing.Point ReadPoint(int move = 1)
 		{
 			ﾃﾞｰﾀ位置I += move;
-			// The split on '-' means a negative coordinate such as "-3-5" yields an empty first
-			// part, and int.Parse throws.
-			var ary = 読み込み区切りﾃﾞｰﾀLS[ﾃﾞｰﾀ位置I].Split('-');
-			var p = new System.Drawing.Point(int.Parse(ary[0]), int.Parse(ary[1]));
+			// The two values are split at the first '-' after the first character, so a negative
+			// coordinate keeps its sign: "-3--5" reads as (-3, -5).
+			var s = 読み込み区切りﾃﾞｰﾀLS[ﾃﾞｰﾀ位置I];
+			var i = s.IndexOf('-', 1);
+			var p = new System.Drawing.Point(int.Parse(s.Substring(0, i)), int.Parse(s.Substring(i + 1)));
 			return p;
 		}
 
@@ -185,9 +186,9 @@ public partial class DdFunc : Node
 			ﾃﾞｰﾀS = ﾃﾞｰﾀS + data.ToString() + ",";
 		}
 		public void Write(float data) {
-			// ToString uses the current culture, so a comma decimal separator would split one
-			// float into two values when read back.
-			ﾃﾞｰﾀS = ﾃﾞｰﾀS + data.ToString() + ",";
+			// The invariant culture always writes a point as the decimal separator, so a float stays
+			// one comma-separated value under any culture.
+			ﾃﾞｰﾀS = ﾃﾞｰﾀS + data.ToString(System.Globalization.CultureInfo.InvariantCulture) + ",";
 		}
 		/// <summary>
 		/// Trueならば1Falseならば0を書き込む。

@@ -116,12 +116,9 @@ public partial class EffectController : Node3D
 			}
 		}
 		else
-		if( 弓使い攻撃Node != null )
+		if( 弓使い攻撃Node != null && 弓使い攻撃Node.Isｱﾆﾒｰｼｮﾝ終了 )
 		{
-			if( 弓使い攻撃Node.Isｱﾆﾒｰｼｮﾝ終了 )
-			{
-				Isｱﾆﾒｰｼｮﾝ終了 = true;
-			}
+			Isｱﾆﾒｰｼｮﾝ終了 = true;
 		}
 		else
 		if( 魔術師攻撃Node != null && 魔術師攻撃Node.Isｱﾆﾒｰｼｮﾝ終了 )

@@ -144,8 +144,9 @@ public partial class FirstSelectInterface : Control{
 		else if(条件_全拠点Button.ButtonPressed == true)	GG_Data.ｸﾘｱ条件 = GG_Data.CLEAR_CONDITION.全拠点;
 
 		// From here _Process fades the window out and calls the main-mode transition when alpha
-		// reaches 0.
+		// reaches 0. The buttons are disabled at once so that no second press lands during the fade.
 		CurStatus = STATUS.FADE_OUT;
+		ﾎﾞﾀﾝ有効化(false);
 
 		//ﾌﾟﾚｲﾔｰ勢力IをCurSeiryoku_Iに移行して、現在操作勢力を決定
 		GG_Data.Cur勢力I = GG_Data.ﾌﾟﾚｲﾔｰ勢力I;

@@ -124,9 +124,9 @@ public partial class Interface : Control
                     unit_cnt = (start_no + 10);
                 }
 
-                // If the unit count shrinks below the current page start, this goes negative. The
+                // If the unit count shrinks below the current page start, this is kept at 0. The
                 // fill loop then does nothing and every slot is hidden.
-                int list_cnt = unit_cnt - start_no;
+                int list_cnt = Math.Max(unit_cnt - start_no, 0);
 
                 for (int i = 0; i < list_cnt; i++)
                 {

@@ -1058,10 +1058,12 @@ public partial class MainSlg : Node3D
 		int po_y,
 		bool is_enemy_unit_rinsetu)
 	{
-		// The first two checks look at the cursor tile, not at po. With the cursor off the map or
-		// on a tile whose owner value is 48, every point is rejected, including in the UNIT_MOVE
-		// colour pass.
-		if (ｶｰｿﾙ中ﾀｲﾙ番号P.X == -1 || ｶｰｿﾙ中ﾀｲﾙ番号P.Y == -1)
+		// The first two checks look at the cursor tile, not at po. With the cursor off the map
+		// (including the index 41 or 46 past the far edge) or on a tile whose owner value is 48,
+		// every point is rejected, including in the UNIT_MOVE colour pass.
+		if (ｶｰｿﾙ中ﾀｲﾙ番号P.X == -1 || ｶｰｿﾙ中ﾀｲﾙ番号P.Y == -1 ||
+		    ｶｰｿﾙ中ﾀｲﾙ番号P.X >= GG_Data.支配勢力情報LLI.Count ||
+		    ｶｰｿﾙ中ﾀｲﾙ番号P.Y >= GG_Data.支配勢力情報LLI[0].Count)
 		{
 			return false;
 		}

@@ -371,14 +371,18 @@ public partial class SaveLoad : Control
 			}
 			int ﾕﾆｯﾄ数I = sr.ReadInt();
 			int 不足数I;
-			// Only a positive shortfall adds units, from the start templates in the order play added
-			// them; if the list is already longer, the extra units are kept and only the first count
-			// entries are overwritten.
+			// A positive shortfall adds units, from the start templates in the order play added them;
+			// if the list is longer, the start units past the saved count are removed, so the list
+			// holds exactly the saved units.
 			if ((不足数I = ﾕﾆｯﾄ数I - GG_Data.勢力L[勢力番号I].ﾕﾆｯﾄL.Count) != 0)
 			{
 				for (int iD = 0; iD < 不足数I; iD++)
 				{
 					GG_Data.勢力L[勢力番号I].ﾕﾆｯﾄ追加();
+				}
+				if (不足数I < 0)
+				{
+					GG_Data.勢力L[勢力番号I].ﾕﾆｯﾄL.RemoveRange(ﾕﾆｯﾄ数I, -不足数I);
 				}
 			}
 			for (int iD = 0; iD < ﾕﾆｯﾄ数I; iD++)

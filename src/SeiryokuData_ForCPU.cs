@@ -223,6 +223,7 @@ public class SeiryokuData_ForCPU
 		//初期化
 		隣接勢力LI.Clear();
 		前線拠点LI.Clear();
+		隣接拠点PL.Clear();
 
 		//すべての支配ﾎﾟｲﾝﾄから隣接勢力を検索
 		for (int i = 0; i < Sdata_Ref.支配拠点PL.Count; i++)
@@ -594,7 +595,8 @@ public class SeiryokuData_ForCPU
 					//移動先の拠点が今攻撃対象に登録されてないかを調べる
 					if (is_enemy)
 					{
-						for (int j = 0; j < koubo_base_LI.Count; j++)
+						// Runs backwards, so a removal does not skip the candidate after it.
+						for (int j = koubo_base_LI.Count - 1; j >= 0; j--)
 						{
 							//ﾕﾆｯﾄのINT値
 							int i0 = koubo_base_LI[j].X;
@@ -774,6 +776,17 @@ public class SeiryokuData_ForCPU
 		//再帰呼び出しの回数カウント
 		count++;
 
+		//=======================================================
+		//　　はみ出し防止のフィルター
+		//=======================================================
+
+		//拠点の総数範囲外はじき
+		if (base_po.X < 0 || base_po.X >= GG_Data.支配勢力情報LLI.Count ||
+		    base_po.Y < 0 || base_po.Y >= GG_Data.支配勢力情報LLI[0].Count)
+		{
+			return null;
+		}
+
 		//=================================
 		//　判定済み拠点の選別　　
 		//=================================
@@ -786,16 +799,6 @@ public class SeiryokuData_ForCPU
 
 		//判定済み拠点として登録　
 		ﾕﾆｯﾄ移動判定済LLB[base_po.X][base_po.Y] = true;
-
-		//=======================================================
-		//　　はみ出し防止のフィルター
-		//=======================================================
-
-		//拠点の総数範囲外はじき
-		if (base_po.X < 0 || base_po.X >= GG_Data.支配勢力情報LLI.Count)
-		{
-			return null;
-		}
 
 		//勢力違いはじき
 		if (GG_Data.支配勢力情報LLI[base_po.X][base_po.Y] != 勢力番号I)

@@ -35,8 +35,8 @@ public partial class Tile : Node3D
         // The cast assumes surface 0 carries a StandardMaterial3D; any other material type throws
         // here.
         var mat = (StandardMaterial3D)ﾀｲﾙInst.GetActiveMaterial(0);//ﾏﾃﾘｱﾙ
-        // Idle colour is captured once from the scene material, so the mouse-exit handler can
-        // restore it later.
+        // The colour is captured from the scene material here and again when the cursor enters,
+        // so the mouse-exit handler restores the colour the tile showed before.
         ﾍﾞｰｽ色_非選択 = mat.AlbedoColor; //現在ｲﾝｽﾀﾝｽが持っているﾏﾃﾘｱﾙをﾍﾞｰｽｶﾗｰに順次利用
 
         ﾍﾞｰｽMaterial = mat;
@@ -162,6 +162,7 @@ public partial class Tile : Node3D
     private void 判定Obj_MouseEntered()
     {
         var mat = (StandardMaterial3D)ﾀｲﾙInst.GetActiveMaterial(0);
+        ﾍﾞｰｽ色_非選択 = mat.AlbedoColor;
         mat.AlbedoColor = new Color(0, 0, 0, 0);
         ﾀｲﾙInst.MaterialOverride = mat;
     }

@@ -221,14 +221,14 @@ public partial class UnitSet : Node3D
     //攻撃行動時の向き補正
     public void 攻撃での向き補正(Point base_po, Point tar_po)
     {
-        // Only an offset of exactly one cell in a straight line is recognised. Any other offset,
-        // including diagonals and longer reaches, falls back to RIGHT.
+        // The unit faces the target at any reach. As in 攻撃ｱｸｼｮﾝ再生, the X difference takes
+        // priority over Z, so a diagonal target faces RIGHT or LEFT.
         Point rhenge_po = new(tar_po.X - base_po.X, tar_po.Y - base_po.Y);
         var relative_direction = DIRECTION.RIGHT;
-        if (rhenge_po.X == -1 && rhenge_po.Y == 0) relative_direction = DIRECTION.LEFT;
-        else if (rhenge_po.X == 1 && rhenge_po.Y == 0) relative_direction = DIRECTION.RIGHT;
-        else if (rhenge_po.X == 0 && rhenge_po.Y == -1) relative_direction = DIRECTION.UP;
-        else if (rhenge_po.X == 0 && rhenge_po.Y == 1) relative_direction = DIRECTION.DOWN;
+        if (rhenge_po.X < 0) relative_direction = DIRECTION.LEFT;
+        else if (rhenge_po.X > 0) relative_direction = DIRECTION.RIGHT;
+        else if (rhenge_po.Y < 0) relative_direction = DIRECTION.UP;
+        else if (rhenge_po.Y > 0) relative_direction = DIRECTION.DOWN;
 
         this.ﾕﾆｯﾄ向き変更(relative_direction);
     }

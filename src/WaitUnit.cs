@@ -12,8 +12,8 @@ public class WaitUnit : Node2D
 {
     public bool Is選択B;
     /// <summary>
-    /// -1 means the tile is not yet bound to a faction. _Process checks this value before it
-    /// indexes GG_Data.勢力L.
+    /// -1 means the tile is not yet bound to a faction. _Process checks this value, and that the
+    /// bound unit is still in the faction's list, before it indexes GG_Data.勢力L.
     /// </summary>
     private int 勢力番号I = -1;
     public int ﾃﾞｰﾀ番号I = -1;
@@ -83,7 +83,7 @@ public class WaitUnit : Node2D
 
     public override void _Process(double delta)
     {
-        if (勢力番号I == -1)
+        if (勢力番号I == -1 || 勢力のﾕﾆｯﾄﾘｽﾄ番号I >= GG_Data.勢力L[勢力番号I].ﾕﾆｯﾄL.Count)
         {
             return;
         }
@@ -169,10 +169,14 @@ public class WaitUnit : Node2D
 
     /// <summary>
     /// This path checks fewer conditions than the mouse-click path in _Process. Open message
-    /// windows, faction selection and the greyed state do not block it.
+    /// windows and faction selection do not block it; the greyed state does.
     /// </summary>
     private void ﾎﾞﾀﾝ_Pressed()
     {
+        if (Isﾕﾆｯﾄｾｯﾄ中B)
+        {
+            return;
+        }
         if (GG_Data.MainSlg_Ref.ﾕﾆｯﾄｾｯﾄ_ForSet != null)
         {
             return;
@@ -188,8 +192,7 @@ public class WaitUnit : Node2D
         Sound.Instance.Play(Sound.SOUND_TYPE.CLICK);
         Is選択B = true;
         ｶﾗｰRect_Select.Visible = true;
-        // Emits a single argument although Click is declared with two ints.
-        EmitSignal(SignalName.Click, 4);
+        EmitSignal(SignalName.Click, 勢力のﾕﾆｯﾄﾘｽﾄ番号I, ﾃﾞｰﾀ番号I);
     }
 
     /// <summary>

@@ -137,27 +137,27 @@ public partial class 歩兵 : Node3D
         switch (ﾕﾆｯﾄﾀｲﾌﾟS)
         {
             case "歩兵":
-                // The flag turns on 0.7 s into the attack for 歩兵 and 0.8 s for the other types; it
-                // stays set until read.
-                if (ｱﾆﾒｰｼｮﾝ時間F >= 0.7f)
+                // The flag turns on 0.7 s into the attack for 歩兵 and 0.8 s for the other types, on
+                // the one frame the timer passes that mark; it stays set until read.
+                if (ｱﾆﾒｰｼｮﾝ時間F >= 0.7f && ｱﾆﾒｰｼｮﾝ時間F - (float)delta < 0.7f)
                 {
                     IsOKｱﾀｯｸｴﾌｪｸﾄB = true;
                 }
                 break;
             case "弓使い":
-                if (ｱﾆﾒｰｼｮﾝ時間F >= 0.8f)
+                if (ｱﾆﾒｰｼｮﾝ時間F >= 0.8f && ｱﾆﾒｰｼｮﾝ時間F - (float)delta < 0.8f)
                 {
                     IsOKｱﾀｯｸｴﾌｪｸﾄB = true;
                 }
                 break;
             case "魔術師":
-                if (ｱﾆﾒｰｼｮﾝ時間F >= 0.8f)
+                if (ｱﾆﾒｰｼｮﾝ時間F >= 0.8f && ｱﾆﾒｰｼｮﾝ時間F - (float)delta < 0.8f)
                 {
                     IsOKｱﾀｯｸｴﾌｪｸﾄB = true;
                 }
                 break;
             default:
-                OS.Alert("定義されていないユニットタイプです：" + ﾕﾆｯﾄﾀｲﾌﾟS, "Alert!");
+                // _Ready has already raised the alert for an unknown type once.
                 break;
         }
 

@@ -147,6 +147,12 @@ public class MapTests
 		Run("rclick", "wait 0.1");
 		Assert.Null(map.ﾕﾆｯﾄｾｯﾄ_ForSet);
 		Assert.Equal((MainSlg.STATUS.NORMAL, Pt.Empty), (map.CurStatus, GG_Data.勢力L[0].ﾕﾆｯﾄL[1].ﾕﾆｯﾄ座標P));
+		// A slot's own button takes its unit too, but not a greyed slot's.
+		Run("press Interface/WaitUnit0/Button");
+		Assert.Null(map.ﾕﾆｯﾄｾｯﾄ_ForSet);
+		Run("press Interface/WaitUnit2/Button");
+		Assert.Equal((MainSlg.STATUS.UNIT_SETTING, 2, 2), (map.CurStatus, GG_Data.選択中の待機ﾕﾆｯﾄ_勢力ﾃﾞｰﾀ番号, GG_Data.選択中の待機ﾕﾆｯﾄ_WaitUnit番号));
+		Assert.Empty(Errors.Skip(1));
 	}
 
 	[Fact]
@@ -160,6 +166,11 @@ public class MapTests
 				if (GG_Data.支配勢力情報LLI[x][z] == 1 && (x, z) != (7, 3)) GG_Data.支配勢力情報LLI[x][z] = 2;
 		Run("tile 6 3", "click", "tile 8 3", "click", "wait 0.1");
 		Assert.Equal(new Pt(6, 3), u.ﾕﾆｯﾄ座標P);
+		// Past the far edge of the map the cursor index is 41: nothing lights up and nothing throws.
+		var edge = map.ｽｸﾘｰﾝ座標取得_From3D座標(map.ﾕﾆｯﾄｾｯﾄ座標取得(40, 3));
+		Run($"mouse {edge.X + 8} {edge.Y}", "wait 0.1");
+		Assert.Equal((41, Tile.TILE_STATUS.CANNOT_SELECT), (map.ｶｰｿﾙ中ﾀｲﾙ番号P.X, TileAt(7, 3).CurStatus));
+		Assert.Empty(Errors.Skip(1));
 		Run("tile 7 3", "click", "wait 0.1");
 		Assert.Equal((new Pt(7, 3), 0, false), (u.ﾕﾆｯﾄ座標P, GG_Data.支配勢力情報LLI[7][3], u.Is未行動B));
 		// Infantry entering another faction's tile lose 0.75 morale: 5 - 0.75.

@@ -22,6 +22,11 @@ public class ModelTests
 		Run("key KEY_A", "wait 0.5");
 		Assert.Equal(1f, Blend(placed).As<float>());
 		Assert.Equal(0f, placed.Rotation.Y);
+		// The effect moment (0.7 s for infantry) is reported once an attack.
+		Run("wait 0.5");
+		Assert.True(placed.Objﾃﾞｰﾀ.IsCanPlay攻撃ｴﾌｪｸﾄ_OneTime());
+		Run("wait 0.1");
+		Assert.False(placed.Objﾃﾞｰﾀ.IsCanPlay攻撃ｴﾌｪｸﾄ_OneTime());
 		Run("key KEY_B");
 		Assert.True(placed.Objﾃﾞｰﾀ.IsTest2);
 		Run("key KEY_B");
@@ -42,6 +47,11 @@ public class ModelTests
 		Assert.Equal(-MathF.PI / 2, held.Rotation.Y, 5);
 		Assert.Equal(1f, Blend(held).As<float>());
 		Assert.DoesNotContain(Out, l => l.Contains("Exception") || l.Contains("alert"));
+
+		// The second archer model, which _Ready accepts with its one alert, raises no more.
+		Scene.AddChild(GG_Data.MainSlg_Ref.UnitScene_Base_弓使い2.Instantiate());
+		Run("wait 0.5");
+		Assert.Single(Out, l => l.Contains("alert"));
 	}
 
 	[Theory]

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using Godot;
@@ -40,6 +41,7 @@ public class SaveRuleTests
 				(200, 150, 7.5f, UnitData.UNIT_TYPE.弓使い, UnitSet.DIRECTION.RIGHT, UnitData.SKILL.HP回復Lv2, new Point(4, 6), false);
 			int count = s.ﾕﾆｯﾄL.Count + 1; // one unit more than a new game has, as after a defeat reward
 			s.ﾕﾆｯﾄL.Add(new UnitData(90, 45, 2.5f, UnitData.UNIT_TYPE.魔術師, UnitSet.DIRECTION.DOWN, UnitData.SKILL.防御Lv1, s) { ﾕﾆｯﾄ座標P = new Point(10, 12) });
+			GG_Data.勢力L[7].ﾕﾆｯﾄL.RemoveAt(0); // fewer units than its start set
 			new SaveLoad().Save(11);
 
 			// A fresh start: no map yet, other settings.
@@ -67,6 +69,7 @@ public class SaveRuleTests
 			// The unit beyond the start roster comes from the first start template, as in play.
 			Assert.Equal(s.ﾕﾆｯﾄL_初期[0].MaxHP_I, u.MaxHP_初期I);
 			Assert.Equal(GG_Data.勢力L[6].初期資金LI[1], GG_Data.勢力L[6].資金I); // untouched faction
+			Assert.Equal(GG_Data.勢力L[7].ﾕﾆｯﾄL_初期.Count - 1, GG_Data.勢力L[7].ﾕﾆｯﾄL.Count);
 		}
 		finally
 		{
@@ -104,8 +107,12 @@ public class SaveRuleTests
 	public void DdSR_reads_what_DdSW_wrote()
 	{
 		Begin();
+		var culture = CultureInfo.CurrentCulture;
 		try
 		{
+			// A culture with a decimal comma.
+			CultureInfo.CurrentCulture = (CultureInfo)CultureInfo.InvariantCulture.Clone();
+			CultureInfo.CurrentCulture.NumberFormat.NumberDecimalSeparator = ",";
 			var sw = new DdFunc.DdSW("save/11.data");
 			sw.Write("abc");
 			sw.Write(12);
@@ -131,6 +138,7 @@ public class SaveRuleTests
 		}
 		finally
 		{
+			CultureInfo.CurrentCulture = culture;
 			File.Delete("save/11.data");
 		}
 	}

@@ -199,6 +199,19 @@ public class TurnRuleTests
 	}
 
 	[Fact]
+	public void CPU_route_search_from_a_map_edge_tile_stays_on_the_grid()
+	{
+		Scenario(-1);
+		GG_Data.支配勢力情報LLI[0][3] = 0;      // faction 0 also holds the edge tile left of (1, 3)
+		new MainSlg().支配拠点数の計算();
+		Put(0, 0, 3, 100, 0);
+		var cpu = GG_Data.勢力L_ForCPU[0];
+		cpu.隣接勢力の確認();
+		cpu.ﾕﾆｯﾄ移動判定();
+		Assert.Equal(new Point(0, 3), Assert.Single(cpu.ﾕﾆｯﾄ移動先ﾃﾞｰﾀL).移動元P);
+	}
+
+	[Fact]
 	public void CPU_factions_mobilise_and_only_a_turn_with_no_action_earns_supplies()
 	{
 		NewGame();

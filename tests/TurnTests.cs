@@ -152,6 +152,11 @@ public class TurnTests
 		Assert.Equal(new[] { 10, 11 }, Slots());
 		Run("press Interface/ﾕﾆｯﾄﾘｽﾄ_PrevButton");
 		Assert.Equal(Enumerable.Range(0, 10), Slots());
+		// On the second page, a unit count below its start index hides every slot.
+		Run("press Interface/ﾕﾆｯﾄﾘｽﾄ_NextButton");
+		Turn.Me.ﾕﾆｯﾄL.RemoveRange(4, 8);
+		Run("wait 0.1");
+		Assert.Empty(Slots());
 		Turn.NoFault();
 	}
 
