@@ -152,7 +152,7 @@ public class MapTests
 		Assert.Null(map.ﾕﾆｯﾄｾｯﾄ_ForSet);
 		Run("press Interface/WaitUnit2/Button");
 		Assert.Equal((MainSlg.STATUS.UNIT_SETTING, 2, 2), (map.CurStatus, GG_Data.選択中の待機ﾕﾆｯﾄ_勢力ﾃﾞｰﾀ番号, GG_Data.選択中の待機ﾕﾆｯﾄ_WaitUnit番号));
-		Assert.Empty(Errors.Skip(1));
+		Turn.NoFault();
 	}
 
 	[Fact]
@@ -170,7 +170,7 @@ public class MapTests
 		var edge = map.ｽｸﾘｰﾝ座標取得_From3D座標(map.ﾕﾆｯﾄｾｯﾄ座標取得(40, 3));
 		Run($"mouse {edge.X + 8} {edge.Y}", "wait 0.1");
 		Assert.Equal((41, Tile.TILE_STATUS.CANNOT_SELECT), (map.ｶｰｿﾙ中ﾀｲﾙ番号P.X, TileAt(7, 3).CurStatus));
-		Assert.Empty(Errors.Skip(1));
+		Turn.NoFault();
 		Run("tile 7 3", "click", "wait 0.1");
 		Assert.Equal((new Pt(7, 3), 0, false), (u.ﾕﾆｯﾄ座標P, GG_Data.支配勢力情報LLI[7][3], u.Is未行動B));
 		// Infantry entering another faction's tile lose 0.75 morale: 5 - 0.75.
