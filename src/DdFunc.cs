@@ -298,7 +298,7 @@ static public partial class DdInput //: NodeはStatic使用の場合は不要。
 		ｷｰStatus = new List<KEY_STATUS>();
 
 		// One status per KEY value, so IsKeyPressed can index by the enum's integer value.
-		for (int i = 0; i < (int)max; i++) {
+		for (int i = 0; i < max; i++) {
 			ｷｰStatus.Add(KEY_STATUS.NORMAL);
 		}
 

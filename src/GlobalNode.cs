@@ -52,60 +52,59 @@ public partial class GlobalNode : Node
 
         DdInput.変数ﾘｾｯﾄ();
 
-        // Index 4 is never set, and the arrow keys map to 8 to 11 in the order right, left, up,
-        // down.
+        // KEY.D is never set.
         if ( Input.IsActionJustPressed("KEY_A") )
         {
-			DdInput.ｷｰStatus[1] = DdInput.KEY_STATUS.ON;
+			DdInput.ｷｰStatus[(int)DdInput.KEY.A] = DdInput.KEY_STATUS.ON;
         }
 
 		if ( Input.IsActionJustPressed("KEY_B") )
 		{
-            DdInput.ｷｰStatus[2] = DdInput.KEY_STATUS.ON;
+            DdInput.ｷｰStatus[(int)DdInput.KEY.B] = DdInput.KEY_STATUS.ON;
         }
 
 		if ( Input.IsActionJustPressed("KEY_C") )
 		{
-            DdInput.ｷｰStatus[3] = DdInput.KEY_STATUS.ON;
+            DdInput.ｷｰStatus[(int)DdInput.KEY.C] = DdInput.KEY_STATUS.ON;
         }
 
 		if ( Input.IsActionJustPressed("KEY_V") )
 		{
-            DdInput.ｷｰStatus[5] = DdInput.KEY_STATUS.ON;
+            DdInput.ｷｰStatus[(int)DdInput.KEY.V] = DdInput.KEY_STATUS.ON;
         }
 
 		if ( Input.IsActionJustPressed("KEY_X") )
 		{
-            DdInput.ｷｰStatus[6] = DdInput.KEY_STATUS.ON;
+            DdInput.ｷｰStatus[(int)DdInput.KEY.X] = DdInput.KEY_STATUS.ON;
         }
 
 		if ( Input.IsActionJustPressed("KEY_Z") )
 		{
-            DdInput.ｷｰStatus[7] = DdInput.KEY_STATUS.ON;
+            DdInput.ｷｰStatus[(int)DdInput.KEY.Z] = DdInput.KEY_STATUS.ON;
         }
 
 
 
 		if( Input.IsActionJustPressed("ui_up") )		{
-            DdInput.ｷｰStatus[10] = DdInput.KEY_STATUS.ON;
+            DdInput.ｷｰStatus[(int)DdInput.KEY.UP] = DdInput.KEY_STATUS.ON;
         }
 
 		if( Input.IsActionJustPressed("ui_down") )		{
-            DdInput.ｷｰStatus[11] = DdInput.KEY_STATUS.ON;
+            DdInput.ｷｰStatus[(int)DdInput.KEY.DOWN] = DdInput.KEY_STATUS.ON;
         }
 
 		if( Input.IsActionJustPressed("ui_right") )		{
-            DdInput.ｷｰStatus[8] = DdInput.KEY_STATUS.ON;
+            DdInput.ｷｰStatus[(int)DdInput.KEY.RIGHT] = DdInput.KEY_STATUS.ON;
         }
 
 		if( Input.IsActionJustPressed("ui_left") )		
 		{
-            DdInput.ｷｰStatus[9] = DdInput.KEY_STATUS.ON;
+            DdInput.ｷｰStatus[(int)DdInput.KEY.LEFT] = DdInput.KEY_STATUS.ON;
         }
 
 		if( Input.IsActionJustPressed("ui_cancel") )
         {
-            DdInput.ｷｰStatus[0] = DdInput.KEY_STATUS.ON;
+            DdInput.ｷｰStatus[(int)DdInput.KEY.ESC] = DdInput.KEY_STATUS.ON;
         }
 
 
