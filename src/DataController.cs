@@ -160,7 +160,7 @@ public class SeiryokuData
 
         // Faction 47 keeps empty start lists and zero resources because it returns before they are
         // filled.
-        if (datanum == 47)
+        if (datanum == (int)GG_Data.SEIRYOKU.独立勢力)
         {
             return;  //ﾏｯﾌﾟ外の設定
         }
@@ -506,7 +506,7 @@ public class SeiryokuData
     public bool 敵勢力撃破によるﾕﾆｯﾄ追加(int tar_snum)
     {
         // Defeating faction 47 never gives a reward.
-        if(tar_snum == 47) { return false; }  //ﾏｯﾌﾟ外の場合の除外
+        if(tar_snum == (int)GG_Data.SEIRYOKU.独立勢力) { return false; }  //ﾏｯﾌﾟ外の場合の除外
 
         if (GG_Data.MainSlg_Ref.勢力の拠点数確認(tar_snum) == 0)
         {

@@ -143,7 +143,7 @@ public static class GG_Data
             勢力L.Add(sd);
             // The loop stops after index 47, so at most 48 factions are loaded even if the data
             // holds more.
-            if( i == 47)
+            if( i == (int)SEIRYOKU.独立勢力)
             {
                 break;
             }

@@ -163,11 +163,11 @@ public partial class Interface : Control
         {
             // Cursor faction 47 is displayed with frame 48. Cursor value 48 and -1 fall back to
             // the player's own faction.
-            if(GG_Data.ｶｰｿﾙ中勢力番号I == 47)//本社
+            if(GG_Data.ｶｰｿﾙ中勢力番号I == (int)GG_Data.SEIRYOKU.独立勢力)//本社
             {
                 勢力名TexNum = GG_Data.ｶｰｿﾙ中勢力番号I + 1;
             }
-            else if(GG_Data.ｶｰｿﾙ中勢力番号I != -1 && GG_Data.ｶｰｿﾙ中勢力番号I != 48)
+            else if(GG_Data.ｶｰｿﾙ中勢力番号I != -1 && GG_Data.ｶｰｿﾙ中勢力番号I != (int)GG_Data.SEIRYOKU.選択不可)
             {
                 勢力名TexNum = GG_Data.ｶｰｿﾙ中勢力番号I;
             }
@@ -186,7 +186,7 @@ public partial class Interface : Control
         {
             // While a faction is being chosen, cursor value 48 hides the faction name entirely,
             // because -2 is the hide code in 表示勢力名の変更.
-            if (GG_Data.ｶｰｿﾙ中勢力番号I == 48)
+            if (GG_Data.ｶｰｿﾙ中勢力番号I == (int)GG_Data.SEIRYOKU.選択不可)
             {
                 this.表示勢力名の変更(-2);
             }

@@ -754,7 +754,7 @@ public partial class MainSlg : Node3D
 
 				if (map_point_x < TILE_CONST.TILE_X_NUM && map_point_y < TILE_CONST.TILE_Z_NUM)
 				{
-					if (GG_Data.支配勢力情報LLI[map_point_x][map_point_y] != 48)
+					if (GG_Data.支配勢力情報LLI[map_point_x][map_point_y] != (int)GG_Data.SEIRYOKU.選択不可)
 					{
 						is_cusolr_in_map = true;
 
@@ -803,7 +803,7 @@ public partial class MainSlg : Node3D
 						{
 							ﾀｲﾙﾘｽﾄLL[x][z].色変更(
 								Tile.TILE_STATUS.ENEMY_POINT,
-								47
+								(int)GG_Data.SEIRYOKU.独立勢力
 							);
 						}
 						else if (sex == GG_Data.SEIRYOKU.選択不可)
@@ -902,8 +902,8 @@ public partial class MainSlg : Node3D
 						{
 							var scai = GG_Data.支配勢力情報LLI[map_point_x][map_point_y];
 							// Tiles with owner 47 or 48 cannot be chosen as the player's faction.
-							if (scai == 47 ||
-							    scai == 48)
+							if (scai == (int)GG_Data.SEIRYOKU.独立勢力 ||
+							    scai == (int)GG_Data.SEIRYOKU.選択不可)
 							{
 								break;
 							}
@@ -1033,7 +1033,7 @@ public partial class MainSlg : Node3D
 		}
 
 		var tar_snum = GG_Data.支配勢力情報LLI[tar_x][tar_y];
-		if (base_snum == tar_snum || tar_snum == 48)
+		if (base_snum == tar_snum || tar_snum == (int)GG_Data.SEIRYOKU.選択不可)
 		{
 			return false;
 		}
@@ -1068,7 +1068,7 @@ public partial class MainSlg : Node3D
 			return false;
 		}
 
-		if (GG_Data.支配勢力情報LLI[ｶｰｿﾙ中ﾀｲﾙ番号P.X][ｶｰｿﾙ中ﾀｲﾙ番号P.Y] == 48)
+		if (GG_Data.支配勢力情報LLI[ｶｰｿﾙ中ﾀｲﾙ番号P.X][ｶｰｿﾙ中ﾀｲﾙ番号P.Y] == (int)GG_Data.SEIRYOKU.選択不可)
 		{
 			return false;
 		}
@@ -1108,7 +1108,7 @@ public partial class MainSlg : Node3D
 				return false;
 			}
 
-			if (GG_Data.支配勢力情報LLI[po_x][po_y] == 48)
+			if (GG_Data.支配勢力情報LLI[po_x][po_y] == (int)GG_Data.SEIRYOKU.選択不可)
 			{
 				return false;
 			}
@@ -1168,7 +1168,7 @@ public partial class MainSlg : Node3D
 		}
 
 		var tar_snum = GG_Data.支配勢力情報LLI[po_x][po_y];
-		if (tar_snum != snum && tar_snum != 48)
+		if (tar_snum != snum && tar_snum != (int)GG_Data.SEIRYOKU.選択不可)
 		{
 			var tar_sl = GG_Data.勢力L[tar_snum].ﾕﾆｯﾄL;
 			for (int unum = 0; unum < tar_sl.Count; unum++)
@@ -1199,7 +1199,7 @@ public partial class MainSlg : Node3D
 		}
 
 		var tar_snum = GG_Data.支配勢力情報LLI[po_x][po_y];
-		if (tar_snum != snum && tar_snum != 48)
+		if (tar_snum != snum && tar_snum != (int)GG_Data.SEIRYOKU.選択不可)
 		{
 			var tar_sl = GG_Data.勢力L[tar_snum].ﾕﾆｯﾄL;
 			for (int unum = 0; unum < tar_sl.Count; unum++)
@@ -1327,7 +1327,7 @@ public partial class MainSlg : Node3D
 			bool is_skip_turn;
 			// Faction indices run from 0 to 47. Wrapping back to 0 starts a new game turn and runs
 			// every unit's start-of-turn step once.
-			if (GG_Data.Cur勢力I > 47)
+			if (GG_Data.Cur勢力I > (int)GG_Data.SEIRYOKU.独立勢力)
 			{
 				GG_Data.Cur勢力I = 0;
 				GG_Data.CurﾀｰﾝI++;
@@ -2124,7 +2124,7 @@ public partial class MainSlg : Node3D
 			for (int z = 0; z < GG_Data.支配勢力情報LLI[x].Count; z++)
 			{
 				var snum = GG_Data.支配勢力情報LLI[x][z];
-				if (snum >= 0 && snum != 48)
+				if (snum >= 0 && snum != (int)GG_Data.SEIRYOKU.選択不可)
 				{
 					GG_Data.勢力L_ForCPU[snum].支配拠点数++;
 					GG_Data.勢力L[snum].支配拠点PL.Add(new Point(x, z));
@@ -2447,7 +2447,7 @@ public partial class MainSlg : Node3D
 			{
 				for (int z = 0; z < GG_Data.支配勢力情報LLI[x].Count; z++)
 				{
-					if (GG_Data.支配勢力情報LLI[x][z] != 48)
+					if (GG_Data.支配勢力情報LLI[x][z] != (int)GG_Data.SEIRYOKU.選択不可)
 					{
 						GG_Data.最大拠点数I++;
 					}

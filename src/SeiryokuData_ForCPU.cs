@@ -243,7 +243,7 @@ public class SeiryokuData_ForCPU
 			//-1は居ない
 
 			//勢力が-1でなく自勢力でないとき,48（空白地）でもない場合
-			if (rinsetsu_snum != -1 && rinsetsu_snum != 勢力番号I && rinsetsu_snum != 48)
+			if (rinsetsu_snum != -1 && rinsetsu_snum != 勢力番号I && rinsetsu_snum != (int)GG_Data.SEIRYOKU.選択不可)
 			{
 				// Each enemy side adds its own tile coordinate, so one home tile can add up to
 				// four entries.
@@ -255,7 +255,7 @@ public class SeiryokuData_ForCPU
 
 			//===========================右=========================
 			rinsetsu_snum = 隣接勢力番号の取得(Sdata_Ref.支配拠点PL[i], 1, 0);
-			if (rinsetsu_snum != -1 && rinsetsu_snum != 勢力番号I && rinsetsu_snum != 48)
+			if (rinsetsu_snum != -1 && rinsetsu_snum != 勢力番号I && rinsetsu_snum != (int)GG_Data.SEIRYOKU.選択不可)
 			{
 				隣接勢力の番号登録(rinsetsu_snum);
 				隣接拠点PL.Add(隣接拠点の取得(Sdata_Ref.支配拠点PL[i], 1, 0));
@@ -265,7 +265,7 @@ public class SeiryokuData_ForCPU
 
 			//=============================下================================
 			rinsetsu_snum = 隣接勢力番号の取得(Sdata_Ref.支配拠点PL[i], 0, -1);
-			if (rinsetsu_snum != -1 && rinsetsu_snum != 勢力番号I && rinsetsu_snum != 48)
+			if (rinsetsu_snum != -1 && rinsetsu_snum != 勢力番号I && rinsetsu_snum != (int)GG_Data.SEIRYOKU.選択不可)
 			{
 				隣接勢力の番号登録(rinsetsu_snum);
 				隣接拠点PL.Add(隣接拠点の取得(Sdata_Ref.支配拠点PL[i], 0, -1));
@@ -275,7 +275,7 @@ public class SeiryokuData_ForCPU
 
 			//===============================上================================
 			rinsetsu_snum = 隣接勢力番号の取得(Sdata_Ref.支配拠点PL[i], 0, 1);
-			if (rinsetsu_snum != -1 && rinsetsu_snum != 勢力番号I && rinsetsu_snum != 48)
+			if (rinsetsu_snum != -1 && rinsetsu_snum != 勢力番号I && rinsetsu_snum != (int)GG_Data.SEIRYOKU.選択不可)
 			{
 				隣接勢力の番号登録(rinsetsu_snum);
 				隣接拠点PL.Add(隣接拠点の取得(Sdata_Ref.支配拠点PL[i], 0, 1));
@@ -301,7 +301,7 @@ public class SeiryokuData_ForCPU
 			return;
 		}
 
-		if (勢力番号I == snum || snum == 48)
+		if (勢力番号I == snum || snum == (int)GG_Data.SEIRYOKU.選択不可)
 		{
 			return;
 		}
@@ -393,7 +393,7 @@ public class SeiryokuData_ForCPU
 			}
 
 			//反乱勢力が居る場合は最優先
-			if (隣接勢力LI[rin_num] == 47)
+			if (隣接勢力LI[rin_num] == (int)GG_Data.SEIRYOKU.独立勢力)
 			{
 				攻撃対象勢力I = 隣接勢力LI[rin_num];
 				return;

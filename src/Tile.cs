@@ -83,7 +83,7 @@ public partial class Tile : Node3D
                 break;
             case TILE_STATUS.ON:
                 ﾍﾞｰｽMaterial.BlendMode = BaseMaterial3D.BlendModeEnum.Add;
-                if (snum != 47)
+                if (snum != (int)SEIRYOKU.独立勢力)
                 {
                     ﾍﾞｰｽMaterial.AlbedoColor = ﾍﾞｰｽ色_ｶｰｿﾙ中;
                 }
@@ -105,7 +105,7 @@ public partial class Tile : Node3D
             case TILE_STATUS.ENEMY_POINT:
                 //色変更
                 ﾍﾞｰｽMaterial.BlendMode = BaseMaterial3D.BlendModeEnum.Add;
-                if (snum != 47)
+                if (snum != (int)SEIRYOKU.独立勢力)
                 {
                     ﾍﾞｰｽMaterial.AlbedoColor = 勢力色ﾍﾞｰｽL[snum];
                 }

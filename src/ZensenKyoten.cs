@@ -107,7 +107,7 @@ public class ZensenKyoten
 		num_data									= sdata_cpu.隣接勢力番号の取得(拠点P, -1, 0);
 		// Negative numbers and 48 are never treated as enemy forces; both are skipped along with
 		// the base's own force.
-		if(num_data != sdata.NumDataI && num_data >= 0 && num_data != 48)
+		if(num_data != sdata.NumDataI && num_data >= 0 && num_data != (int)GG_Data.SEIRYOKU.選択不可)
 		{
 			Point						tar_po			= sdata_cpu.隣接拠点の取得(po, -1, 0);
 			隣接敵拠点L.Add(new ZensenKyoten(tar_po, num_data, GG_Data.勢力L[num_data], GG_Data.勢力L_ForCPU[num_data]));
@@ -115,7 +115,7 @@ public class ZensenKyoten
 		}
 
 		num_data									= sdata_cpu.隣接勢力番号の取得(拠点P, 1, 0);
-		if(num_data != sdata.NumDataI && num_data >= 0 && num_data != 48)
+		if(num_data != sdata.NumDataI && num_data >= 0 && num_data != (int)GG_Data.SEIRYOKU.選択不可)
 		{
 			Point						tar_po			= sdata_cpu.隣接拠点の取得(po, 1, 0);
 			隣接敵拠点L.Add(new ZensenKyoten(tar_po, num_data, GG_Data.勢力L[num_data], GG_Data.勢力L_ForCPU[num_data]));
@@ -136,7 +136,7 @@ public class ZensenKyoten
 		}
 
 		num_data									= sdata_cpu.隣接勢力番号の取得(拠点P, 0, -1);
-		if(num_data != sdata.NumDataI && num_data >= 0 && num_data != 48)
+		if(num_data != sdata.NumDataI && num_data >= 0 && num_data != (int)GG_Data.SEIRYOKU.選択不可)
 		{
 			Point						tar_po			= sdata_cpu.隣接拠点の取得(po, 0, -1);
 			隣接敵拠点L.Add(new ZensenKyoten(tar_po, num_data, GG_Data.勢力L[num_data], GG_Data.勢力L_ForCPU[num_data]));
@@ -156,7 +156,7 @@ public class ZensenKyoten
 		}
 
 		num_data									= sdata_cpu.隣接勢力番号の取得(拠点P, 0, 1);
-		if(num_data != sdata.NumDataI && num_data >= 0 && num_data != 48)
+		if(num_data != sdata.NumDataI && num_data >= 0 && num_data != (int)GG_Data.SEIRYOKU.選択不可)
 		{
 			Point						tar_po			= sdata_cpu.隣接拠点の取得(po, 0, 1);
 			隣接敵拠点L.Add(new ZensenKyoten(tar_po, num_data, GG_Data.勢力L[num_data], GG_Data.勢力L_ForCPU[num_data]));
