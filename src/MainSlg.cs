@@ -177,7 +177,7 @@ public partial class MainSlg : Node3D
 
 				// Tiles are built x-major, so ﾀｲﾙﾘｽﾄLL[x][z] lines up with
 				// GG_Data.支配勢力情報LLI[x][z].
-				t.SetPosition(-16.954f + 0.782f * x, 0.588f, -17.429f + 0.782f * z);
+				t.SetPosition(-16.954f + TILE_CONST.TILE_SIZE * x, 0.588f, -17.429f + TILE_CONST.TILE_SIZE * z);
 				ﾀｲﾙﾘｽﾄLL[x].Add(t);
 				AddChild(t);
 			}
@@ -743,9 +743,9 @@ public partial class MainSlg : Node3D
 				// Adding half a tile (0.391) before the truncating division rounds to the nearest
 				// tile centre. Example: X = -14.2 gives (-14.2 + 16.954 + 0.391) / 0.782 = 4.02,
 				// so tile 4, whose centre at -13.826 is nearer than tile 3's at -14.608.
-				map_point_x = (int)((collider.X + 16.954f + add_x) / 0.782f);
+				map_point_x = (int)((collider.X - min_calc_x + add_x) / TILE_CONST.TILE_SIZE);
 
-				map_point_y = (int)((collider.Z + 17.429f + add_z) / 0.782f);
+				map_point_y = (int)((collider.Z - min_calc_z + add_z) / TILE_CONST.TILE_SIZE);
 				// The cursor tile is stored before the upper-bound check below, so it can hold 41
 				// on X or 46 on Y. The colour pass checks it against the grid size.
 				ｶｰｿﾙ中ﾀｲﾙ番号P.X = map_point_x;
@@ -969,8 +969,8 @@ public partial class MainSlg : Node3D
 	/// </summary>
 	public Vector3 ﾕﾆｯﾄｾｯﾄ座標取得(int x_num, int z_num)
 	{
-		var x = 0.782f * x_num - 16.954f;
-		var z = 0.782f * z_num - 17.429f;
+		var x = TILE_CONST.TILE_SIZE * x_num - 16.954f;
+		var z = TILE_CONST.TILE_SIZE * z_num - 17.429f;
 
 		return new Vector3(x, 0.6f, z);
 	}
@@ -1881,8 +1881,8 @@ public partial class MainSlg : Node3D
 
 	public Vector3 座標取得_ﾎﾟｲﾝﾄ中央(Point po)
 	{
-		var x = -16.954f + 0.782f * po.X;
-		var z = -17.429f + 0.782f * po.Y;
+		var x = -16.954f + TILE_CONST.TILE_SIZE * po.X;
+		var z = -17.429f + TILE_CONST.TILE_SIZE * po.Y;
 
 		return new Vector3(x, 0.594822f, z);
 	}
@@ -2814,9 +2814,8 @@ public partial class MainSlg : Node3D
 	}
 
 	/// <summary>
-	/// The grid is 41 × 46 tiles of 0.782 units. The tile size and the origin (-16.954, -17.429)
-	/// also appear as literals in tile creation, picking and both coordinate helpers, so change
-	/// them all together.
+	/// The grid is 41 × 46 tiles of 0.782 units. The origin (-16.954, -17.429) appears as literals
+	/// in tile creation, picking and both coordinate helpers, so change them all together.
 	/// </summary>
 	public static class TILE_CONST
 	{
