@@ -175,7 +175,7 @@ public partial class NaiseiWindow : Control
         GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政 = SeiryokuData.NAISEI.攻撃;
         // The new level comes from the waiting level stored for this policy, read before
         // 内政変更後の更新処理 halves or clears the list.
-        GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政ﾚﾍﾞﾙI = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政待機ﾚﾍﾞﾙLI[0];
+        GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政ﾚﾍﾞﾙI = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政待機ﾚﾍﾞﾙLI[(int)SeiryokuData.NAISEI.攻撃];
         // Setting this to -1 marks the new policy as not yet run.
         GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政実行ﾀｰﾝI = -1;
 
@@ -183,7 +183,7 @@ public partial class NaiseiWindow : Control
         CurStatus = STATUS.FADE_OUT;
 
         // The frame index matches the button's policy index.
-        GG_Data.MainSlg_Ref.ﾒｲﾝInterface.内政文字Tex.Frame = 0;
+        GG_Data.MainSlg_Ref.ﾒｲﾝInterface.内政文字Tex.Frame = (int)SeiryokuData.NAISEI.攻撃;
         GG_Data.MainSlg_Ref.ﾒｲﾝInterface.内政ﾚﾍﾞﾙTex.Frame = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政ﾚﾍﾞﾙI;
 
         // Run this after the display update, because the display shows 内政ﾚﾍﾞﾙI, which is already
@@ -202,13 +202,13 @@ public partial class NaiseiWindow : Control
         int naisei = (int)GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政;
 
         GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政 = SeiryokuData.NAISEI.防御;
-        GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政ﾚﾍﾞﾙI = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政待機ﾚﾍﾞﾙLI[1];
+        GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政ﾚﾍﾞﾙI = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政待機ﾚﾍﾞﾙLI[(int)SeiryokuData.NAISEI.防御];
         GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政実行ﾀｰﾝI = -1;
 
 
         CurStatus = STATUS.FADE_OUT;
 
-        GG_Data.MainSlg_Ref.ﾒｲﾝInterface.内政文字Tex.Frame = 1;
+        GG_Data.MainSlg_Ref.ﾒｲﾝInterface.内政文字Tex.Frame = (int)SeiryokuData.NAISEI.防御;
         GG_Data.MainSlg_Ref.ﾒｲﾝInterface.内政ﾚﾍﾞﾙTex.Frame = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政ﾚﾍﾞﾙI;
 
         内政変更後の更新処理(naisei);
@@ -226,12 +226,12 @@ public partial class NaiseiWindow : Control
         int naisei = (int)GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政;
 
         GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政 = SeiryokuData.NAISEI.開発;
-        GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政ﾚﾍﾞﾙI = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政待機ﾚﾍﾞﾙLI[2];
+        GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政ﾚﾍﾞﾙI = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政待機ﾚﾍﾞﾙLI[(int)SeiryokuData.NAISEI.開発];
         GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政実行ﾀｰﾝI = -1;
 
         CurStatus = STATUS.FADE_OUT;
 
-        GG_Data.MainSlg_Ref.ﾒｲﾝInterface.内政文字Tex.Frame = 2;
+        GG_Data.MainSlg_Ref.ﾒｲﾝInterface.内政文字Tex.Frame = (int)SeiryokuData.NAISEI.開発;
         GG_Data.MainSlg_Ref.ﾒｲﾝInterface.内政ﾚﾍﾞﾙTex.Frame = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政ﾚﾍﾞﾙI;
 
         内政変更後の更新処理(naisei);
@@ -249,12 +249,12 @@ public partial class NaiseiWindow : Control
         int naisei = (int)GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政;
 
         GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政 = SeiryokuData.NAISEI.回復;
-        GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政ﾚﾍﾞﾙI = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政待機ﾚﾍﾞﾙLI[3];
+        GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政ﾚﾍﾞﾙI = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政待機ﾚﾍﾞﾙLI[(int)SeiryokuData.NAISEI.回復];
         GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政実行ﾀｰﾝI = -1;
 
         CurStatus = STATUS.FADE_OUT;
 
-        GG_Data.MainSlg_Ref.ﾒｲﾝInterface.内政文字Tex.Frame = 3;
+        GG_Data.MainSlg_Ref.ﾒｲﾝInterface.内政文字Tex.Frame = (int)SeiryokuData.NAISEI.回復;
         GG_Data.MainSlg_Ref.ﾒｲﾝInterface.内政ﾚﾍﾞﾙTex.Frame = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政ﾚﾍﾞﾙI;
 
         内政変更後の更新処理(naisei);
@@ -272,12 +272,12 @@ public partial class NaiseiWindow : Control
         int naisei = (int)GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政;
 
         GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政 = SeiryokuData.NAISEI.鼓舞;
-        GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政ﾚﾍﾞﾙI = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政待機ﾚﾍﾞﾙLI[4];
+        GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政ﾚﾍﾞﾙI = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政待機ﾚﾍﾞﾙLI[(int)SeiryokuData.NAISEI.鼓舞];
         GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政実行ﾀｰﾝI = -1;
 
         CurStatus = STATUS.FADE_OUT;
 
-        GG_Data.MainSlg_Ref.ﾒｲﾝInterface.内政文字Tex.Frame = 4;
+        GG_Data.MainSlg_Ref.ﾒｲﾝInterface.内政文字Tex.Frame = (int)SeiryokuData.NAISEI.鼓舞;
         GG_Data.MainSlg_Ref.ﾒｲﾝInterface.内政ﾚﾍﾞﾙTex.Frame = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政ﾚﾍﾞﾙI;
 
         内政変更後の更新処理(naisei);
@@ -295,12 +295,12 @@ public partial class NaiseiWindow : Control
         int naisei = (int)GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政;
 
         GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政 = SeiryokuData.NAISEI.友好;
-        GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政ﾚﾍﾞﾙI = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政待機ﾚﾍﾞﾙLI[5];
+        GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政ﾚﾍﾞﾙI = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政待機ﾚﾍﾞﾙLI[(int)SeiryokuData.NAISEI.友好];
         GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政実行ﾀｰﾝI = -1;
 
         CurStatus = STATUS.FADE_OUT;
 
-        GG_Data.MainSlg_Ref.ﾒｲﾝInterface.内政文字Tex.Frame = 5;
+        GG_Data.MainSlg_Ref.ﾒｲﾝInterface.内政文字Tex.Frame = (int)SeiryokuData.NAISEI.友好;
         GG_Data.MainSlg_Ref.ﾒｲﾝInterface.内政ﾚﾍﾞﾙTex.Frame = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政ﾚﾍﾞﾙI;
 
         内政変更後の更新処理(naisei);
@@ -312,9 +312,6 @@ public partial class NaiseiWindow : Control
     //! 内政変更後の更新処理
     private void 内政変更後の更新処理(int naisei)
     {
-        // Random is never used in this method; the update below is deterministic.
-        Random r = new Random();
-
         //! 内政待機ﾚﾍﾞﾙLを更新する
         for (int i = 0; i < GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].内政待機ﾚﾍﾞﾙLI.Count; i++)
         {
