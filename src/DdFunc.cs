@@ -40,7 +40,7 @@ public partial class DdFunc : Node
 		dir = dir.Normalized();
 		// Clamping keeps float rounding from pushing the dot product just past 1 or -1, where Acos
 		// would return NaN.
-		return (float)Math.Acos(Math.Clamp((double)facing_dir.Dot(dir), -1.0, 1.0));
+		return (float)Math.Acos(Math.Clamp(facing_dir.Dot(dir), -1.0, 1.0));
 	}
 
 	public partial class DdSR : IDisposable
@@ -113,14 +113,12 @@ public partial class DdFunc : Node
 			// The position moves before the read, so move 0 re-reads the last value. Going past
 			// either end throws.
 			ﾃﾞｰﾀ位置I += move;
-			var s = 読み込み区切りﾃﾞｰﾀLS[ﾃﾞｰﾀ位置I];
-			return s;
+			return 読み込み区切りﾃﾞｰﾀLS[ﾃﾞｰﾀ位置I];
 		}
 		public int ReadInt(int move = 1)
 		{
 			ﾃﾞｰﾀ位置I += move;
-			var i = int.Parse(読み込み区切りﾃﾞｰﾀLS[ﾃﾞｰﾀ位置I]);
-			return i;
+			return int.Parse(読み込み区切りﾃﾞｰﾀLS[ﾃﾞｰﾀ位置I]);
 		}
 		public float ReadFloat(int move = 1)
 		{
@@ -140,8 +138,7 @@ public partial class DdFunc : Node
 			// coordinate keeps its sign: "-3--5" reads as (-3, -5).
 			var s = 読み込み区切りﾃﾞｰﾀLS[ﾃﾞｰﾀ位置I];
 			var i = s.IndexOf('-', 1);
-			var p = new System.Drawing.Point(int.Parse(s.Substring(0, i)), int.Parse(s.Substring(i + 1)));
-			return p;
+			return new System.Drawing.Point(int.Parse(s.Substring(0, i)), int.Parse(s.Substring(i + 1)));
 		}
 
 		public void End()

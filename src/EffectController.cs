@@ -130,8 +130,7 @@ public partial class EffectController : Node3D
 		// moves.
 		if( CurStatus != STATUS.EFFECT && ﾅﾝﾊﾞｰNode != null )
 		{
-			Vector2 sc;
-			sc = GG_Data.MainSlg_Ref.ｽｸﾘｰﾝ座標取得_From3D座標( ﾀﾞﾒｰｼﾞ表示座標V3 );
+			Vector2 sc = GG_Data.MainSlg_Ref.ｽｸﾘｰﾝ座標取得_From3D座標( ﾀﾞﾒｰｼﾞ表示座標V3 );
 			ﾅﾝﾊﾞｰNode.SetPosi( (int)sc.X, (int)sc.Y+(int)a, true );
 			ﾅﾝﾊﾞｰNode.SetAlpha( (int)f );
 			ﾅﾝﾊﾞｰNode.Visible = true;

@@ -79,7 +79,7 @@ public static class GG_Data
             }
             else
             {
-                r = 1.0f; ;
+                r = 1.0f;
                 g = 1.0f;
                 b = hen * (i - f * 2.0f);
             }

@@ -204,8 +204,7 @@ public partial class Interface : Control
 
 
         //拠点数・資金・物資・気力表示
-        SeiryokuData sdata;
-        sdata = null;
+        SeiryokuData sdata = null;
         // Frame 48 and -1 have no entry in 勢力L, so the counters show zeros instead of indexing the
         // list.
         if (勢力名TexNum != 48 && 勢力名TexNum != -1)
@@ -567,11 +566,6 @@ public partial class Interface : Control
         }
 
         int start_no = ﾕﾆｯﾄﾘｽﾄﾍﾟｰｼﾞ数I * 10;
-        int unit_cnt = GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].ﾕﾆｯﾄL.Count;
-        if (unit_cnt > start_no + 10)
-        {
-            unit_cnt = (start_no + 10);
-        }
 
         for (int i = 0; i < this.待機ﾕﾆｯﾄL.Length; i++)
         {

@@ -184,7 +184,6 @@ public partial class MainSlg : Node3D
 		}
 
 		ﾕﾆｯﾄ土台_Base = GetNode<Node3D>("ﾕﾆｯﾄ土台_自勢力");
-		var dc = new DataController();
 		// Set before units are restored, since ScreenMove reaches this scene through
 		// GG_Data.MainSlg_Ref.
 		GG_Data.MainSlg_Ref = this;
@@ -548,8 +547,7 @@ public partial class MainSlg : Node3D
 								is_unit_setted_B = true;
 
 								// 勝利条件の達成判定処理
-								var is_ok = ｴﾝﾃﾞｨﾝｸﾞ判定();
-								if (is_ok)
+								if (ｴﾝﾃﾞｨﾝｸﾞ判定())
 								{
 									CurStatus = STATUS.ENEMY_TURN;
 									Sound.Instance.Play(Sound.SOUND_TYPE.GAME_CLEAR);
@@ -702,7 +700,7 @@ public partial class MainSlg : Node3D
 		rayArray.From = rayOrigin;
 		rayArray.To = rayEnd;
 
-		var worldspace = ((Node3D)Camera).GetWorld3D().DirectSpaceState;
+		var worldspace = Camera.GetWorld3D().DirectSpaceState;
 
 		// ﾚｲを実行して同期することで、ｶﾒﾗからﾚｲが伸び当たり判定された位置情報が、
 		// Dictionaryの形式で返って来る
@@ -977,9 +975,7 @@ public partial class MainSlg : Node3D
 
 	public Vector2 ｽｸﾘｰﾝ座標取得_From3D座標(Vector3 vec)
 	{
-		var new_vec = Camera.UnprojectPosition(vec);
-
-		return new_vec;
+		return Camera.UnprojectPosition(vec);
 	}
 
 
@@ -1304,8 +1300,7 @@ public partial class MainSlg : Node3D
 
 			case SLG_STATUS.ENEMY_TURN_ATTACK_AFTER_SCREEN_MOVE:
 
-				var s = ｽｸﾘｰﾝ移動Ctrl.攻撃処理(deltha_time);
-				if (s)
+				if (ｽｸﾘｰﾝ移動Ctrl.攻撃処理(deltha_time))
 				{
 					GG_Data.戦闘結果.Unit_Base.行動ﾌﾗｸﾞｾｯﾄ処理(true);
 					戦闘結果の反映();
@@ -1448,7 +1443,7 @@ public partial class MainSlg : Node3D
 				while (cur_sl.ｾｯﾄ対象候補ﾎﾟｲﾝﾄﾘｽﾄ番号LI.Count > 0 &&
 				       cur_sl.ｾｯﾄ対象候補ﾕﾆｯﾄのﾘｽﾄ番号LI.Count > 0)
 				{
-					var source = -1f;
+					var source = -1;
 					var max_source = 0f;
 					// Placement stops once funds are below the HP of the next candidate unit.
 					if (cur_sl.Sdata_Ref.資金I < cur_sl.Sdata_Ref.ﾕﾆｯﾄL[cur_sl.ｾｯﾄ対象候補ﾕﾆｯﾄのﾘｽﾄ番号LI[0]].HP_I
@@ -1485,7 +1480,7 @@ public partial class MainSlg : Node3D
 						UnitData u =
 							GG_Data.勢力L[GG_Data.Cur勢力I].ﾕﾆｯﾄL[cur_sl.ｾｯﾄ対象候補ﾕﾆｯﾄのﾘｽﾄ番号LI[0]];
 						ZensenKyoten kyoten =
-							cur_sl.前線拠点LI[cur_sl.ｾｯﾄ対象候補ﾎﾟｲﾝﾄﾘｽﾄ番号LI[(int)source]];
+							cur_sl.前線拠点LI[cur_sl.ｾｯﾄ対象候補ﾎﾟｲﾝﾄﾘｽﾄ番号LI[source]];
 						ﾕﾆｯﾄｾｯﾄ(
 							GG_Data.Cur勢力I,
 							u,
@@ -1494,8 +1489,8 @@ public partial class MainSlg : Node3D
 							false);
 
 						cur_sl.ｾｯﾄ対象候補ﾕﾆｯﾄのﾘｽﾄ番号LI.RemoveAt(0);
-						cur_sl.ｾｯﾄ対象候補ﾎﾟｲﾝﾄﾘｽﾄ番号LI.RemoveAt((int)source);
-						cur_sl.ﾕﾆｯﾄｾｯﾄの緊急度LF.RemoveAt((int)source);
+						cur_sl.ｾｯﾄ対象候補ﾎﾟｲﾝﾄﾘｽﾄ番号LI.RemoveAt(source);
+						cur_sl.ﾕﾆｯﾄｾｯﾄの緊急度LF.RemoveAt(source);
 					}
 				}
 			}
@@ -1743,7 +1738,7 @@ public partial class MainSlg : Node3D
 		// from 1 in 2 on げきむず to 1 in 12 on 簡単.
 		if (es.内政ﾚﾍﾞﾙI == 0)
 		{
-			System.Collections.Generic.List<int> z_list = new System.Collections.Generic.List<int>();
+			List<int> z_list = new List<int>();
 			for (int naisei_id = 0; naisei_id < es.内政待機ﾚﾍﾞﾙLI.Count; naisei_id++)
 			{
 				// Each list index is cast to NAISEI, so position i in 内政待機ﾚﾍﾞﾙLI must be the
@@ -1872,7 +1867,7 @@ public partial class MainSlg : Node3D
 			UnitData u = GG_Data.勢力L[cur_snum].ﾕﾆｯﾄL[unum];
 			// A candidate must be settable and above 95% HP: with max HP 100, 96 qualifies and 95
 			// does not.
-			if (u.IsCanSet() && ((float)u.HP_I / (float)u.MaxHP_I) > 0.95f)
+			if (u.IsCanSet() && ((float)u.HP_I / u.MaxHP_I) > 0.95f)
 			{
 				GG_Data.勢力L_ForCPU[cur_snum].ｾｯﾄ対象候補ﾕﾆｯﾄのﾘｽﾄ番号LI.Add(unum);
 			}
@@ -2668,7 +2663,7 @@ public partial class MainSlg : Node3D
 			rayArray.From = rayOrigin;
 			rayArray.To = rayEnd;
 
-			var worldspace = ((Node3D)camera).GetWorld3D().DirectSpaceState;
+			var worldspace = camera.GetWorld3D().DirectSpaceState;
 
 			// ﾚｲを実行して同期することで、ｶﾒﾗからﾚｲが伸び当たり判定された位置情報が、
 			// Dictionaryの形式で返って来る
@@ -2685,7 +2680,7 @@ public partial class MainSlg : Node3D
 			}
 
 			dis_vec = dis_vec.Normalized() * 0.15f;
-			((Node3D)camera).Position += new Vector3(dis_vec.X, 0.0f, dis_vec.Y);
+			camera.Position += new Vector3(dis_vec.X, 0.0f, dis_vec.Y);
 
 			return false;
 		}

@@ -11,7 +11,7 @@ using static Godot.GD;
 public class SeiryokuData_ForCPU
 {
 	//勢力番号（ﾃﾞｰﾀ管理元でのｲﾝﾃﾞｯｸｽ番号）
-	public int 勢力番号I = new();
+	public int 勢力番号I;
 	//ﾃﾞｰﾀ管理元のｸﾗｽへの参照
 	public SeiryokuData Sdata_Ref;
 	//支配拠点数
@@ -667,7 +667,7 @@ public class SeiryokuData_ForCPU
 							else if (base_ratio > target_ratio)
 							{
 								//0,1の範囲を出力
-								double r = random.Next(0, 2);
+								int r = random.Next(0, 2);
 
 								if (r == 0)
 								{

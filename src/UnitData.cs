@@ -143,7 +143,7 @@ public class UnitData
 					戦意F						+= 0.2f;
 					break;
 				case SKILL.戦意UP_Lv2:
-					戦意F						+= (float)0.333;
+					戦意F						+= 0.333f;
 					break;
 				case SKILL.戦意UP_Lv3:
 					戦意F						+= 0.5f;
@@ -168,7 +168,7 @@ public class UnitData
 				sonzai_bonus					= 0.05f + SeiryokuData_Ref.内政ﾚﾍﾞﾙI * 0.01f;
 			}
 
-			if(ﾕﾆｯﾄType == UNIT_TYPE.魔術師 && ((float)HP_I / (float)MaxHP_I) < 0.066f)
+			if(ﾕﾆｯﾄType == UNIT_TYPE.魔術師 && ((float)HP_I / MaxHP_I) < 0.066f)
 			{//ﾊﾟｯｼﾌﾞ回復技	HPが少ないとHPがちょっとづつ回復する
 				// Integer truncation: MaxHP 30 * 0.03 = 0.9 gives 0, so small units get nothing
 				// without a bonus.

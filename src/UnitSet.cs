@@ -104,8 +104,6 @@ public partial class UnitSet : Node3D
             return;
         }
 
-        // i_hp is read before SetValue overwrites the shown value, but nothing below uses it.
-        var i_hp = ﾅﾝﾊﾞｰNode.表示数I;
         ﾅﾝﾊﾞｰNode.SetValue(ﾕﾆｯﾄﾃﾞｰﾀ_Ref.HP_I);
         ﾅﾝﾊﾞｰNode.SetPosi((int)po.X, (int)po.Y, true);
         ﾅﾝﾊﾞｰNode.SetAlpha(255);

@@ -103,8 +103,7 @@ public class ZensenKyoten
 			}
 		}
 
-		int							num_data			= -1;
-		num_data									= sdata_cpu.隣接勢力番号の取得(拠点P, -1, 0);
+		int							num_data			= sdata_cpu.隣接勢力番号の取得(拠点P, -1, 0);
 		// Negative numbers and 48 are never treated as enemy forces; both are skipped along with
 		// the base's own force.
 		if(num_data != sdata.NumDataI && num_data >= 0 && num_data != (int)GG_Data.SEIRYOKU.選択不可)
