@@ -161,7 +161,6 @@ public static class GG_Data
 	private static List<List<int>> 勢力ﾏｯﾌﾟ情報の取得(string path)
     {
         List<List<int>> l_temp = new List<List<int>>();
-        //---------------------------1.Load---------------------------------
         DdFunc.DdSR csv_rw = new DdFunc.DdSR(path);
         List<List<string>> from_read = csv_rw.GetStringListFromCSV();
 
