@@ -168,27 +168,27 @@ public partial class FirstSelectInterface : Control{
 
 	//====各ﾎﾞﾀﾝ有効化
 
-	public void ﾎﾞﾀﾝ有効化(bool is_enalbe){
-		勢力選択Button.Disabled = !is_enalbe;
-		開始Button.Disabled = !is_enalbe;
+	public void ﾎﾞﾀﾝ有効化(bool is_enable){
+		勢力選択Button.Disabled = !is_enable;
+		開始Button.Disabled = !is_enable;
 
-		難易度_簡単Button.Disabled     = !is_enalbe;
-		難易度_やさしめButton.Disabled = !is_enalbe;
-		難易度_普通Button.Disabled     = !is_enalbe;
-		難易度_難しいButton.Disabled   = !is_enalbe;
-		難易度_げきむずButton.Disabled = !is_enalbe;
-		条件_最大化Button.Disabled     = !is_enalbe;
-		条件_150拠点Button.Disabled    = !is_enalbe;
-		条件_300拠点Button.Disabled    = !is_enalbe;
-		条件_半拠点Button.Disabled     = !is_enalbe;
-		条件_全拠点Button.Disabled     = !is_enalbe;
-		ｼﾅﾘｵ1Button.Disabled           = !is_enalbe;
-		ｼﾅﾘｵ2Button.Disabled           = !is_enalbe;
-		ｼﾅﾘｵ3Button.Disabled           = !is_enalbe;
+		難易度_簡単Button.Disabled     = !is_enable;
+		難易度_やさしめButton.Disabled = !is_enable;
+		難易度_普通Button.Disabled     = !is_enable;
+		難易度_難しいButton.Disabled   = !is_enable;
+		難易度_げきむずButton.Disabled = !is_enable;
+		条件_最大化Button.Disabled     = !is_enable;
+		条件_150拠点Button.Disabled    = !is_enable;
+		条件_300拠点Button.Disabled    = !is_enable;
+		条件_半拠点Button.Disabled     = !is_enable;
+		条件_全拠点Button.Disabled     = !is_enable;
+		ｼﾅﾘｵ1Button.Disabled           = !is_enable;
+		ｼﾅﾘｵ2Button.Disabled           = !is_enable;
+		ｼﾅﾘｵ3Button.Disabled           = !is_enable;
 
 		// Disabled textures are swapped in only when disabling, so each toggle still shows whether
 		// it was pressed while the window is faded or inactive.
-		if(is_enalbe==false){
+		if(is_enable==false){
 			ﾎﾞﾀﾝ選択処理_Disable中(難易度_簡単Button    );
 			ﾎﾞﾀﾝ選択処理_Disable中(難易度_やさしめButton);
 			ﾎﾞﾀﾝ選択処理_Disable中(難易度_普通Button    );

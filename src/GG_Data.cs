@@ -86,23 +86,23 @@ public static class GG_Data
             勢力色ﾍﾞｰｽL.Add(new Color(r, g, b, 0.5f));
         }
 
-        List<Color> color_datat_temp = 勢力色ﾍﾞｰｽL;
+        List<Color> color_data_temp = 勢力色ﾍﾞｰｽL;
         // The 47 colours are interleaved so that neighbouring indices come from different thirds
         // of the ramp. With bun = 16 (47 / 3 rounded up), source index l goes to (l % 3) * 16 + l /
         // 3; for example l = 4 lands at 17, and every slot 0 to 46 is written once.
-        int bun = (color_datat_temp.Count + 2) / 3;
+        int bun = (color_data_temp.Count + 2) / 3;
 
         勢力色ﾍﾞｰｽL = new List<Color>();
-        for (int l = 0; l < color_datat_temp.Count; l++)
+        for (int l = 0; l < color_data_temp.Count; l++)
         {
             勢力色ﾍﾞｰｽL.Add(new Color(0, 0, 0, 0));
         }
 
-        for (int l = 0; l < color_datat_temp.Count; l++)
+        for (int l = 0; l < color_data_temp.Count; l++)
         {
             int out_loop = l / 3;
             int input = (l % 3) * bun + out_loop;
-            勢力色ﾍﾞｰｽL[input] = color_datat_temp[l];
+            勢力色ﾍﾞｰｽL[input] = color_data_temp[l];
         }
 
         if (!is_from_load)

@@ -44,9 +44,9 @@ public partial class Interface : Control
         動員ﾎﾞﾀﾝ = GetNode<TextureButton>("動員ﾎﾞﾀﾝ");
         動員ﾎﾞﾀﾝ.Pressed += this.動員ﾎﾞﾀﾝ_Pressed;
         ﾕﾆｯﾄﾘｽﾄ_PrevButton = GetNode<TextureButton>("ﾕﾆｯﾄﾘｽﾄ_PrevButton");
-        ﾕﾆｯﾄﾘｽﾄ_PrevButton.Pressed += this.ﾕﾆｯﾄﾘｽﾄ_Prevﾎﾞﾀﾝ_Pressd;
+        ﾕﾆｯﾄﾘｽﾄ_PrevButton.Pressed += this.ﾕﾆｯﾄﾘｽﾄ_Prevﾎﾞﾀﾝ_Pressed;
         ﾕﾆｯﾄﾘｽﾄ_NextButton = GetNode<TextureButton>("ﾕﾆｯﾄﾘｽﾄ_NextButton");
-        ﾕﾆｯﾄﾘｽﾄ_NextButton.Pressed += this.ﾕﾆｯﾄﾘｽﾄ_Nextﾎﾞﾀﾝ_Pressd;
+        ﾕﾆｯﾄﾘｽﾄ_NextButton.Pressed += this.ﾕﾆｯﾄﾘｽﾄ_Nextﾎﾞﾀﾝ_Pressed;
 
         ﾎﾞﾀﾝ前面Tex = GetNode<Sprite2D>("ﾎﾞﾀﾝ前面Tex");
         内政文字Tex = GetNode<Sprite2D>("内政文字Tex");
@@ -362,7 +362,7 @@ public partial class Interface : Control
     }
 
     //戻るﾎﾞﾀﾝ
-    private void ﾕﾆｯﾄﾘｽﾄ_Prevﾎﾞﾀﾝ_Pressd()
+    private void ﾕﾆｯﾄﾘｽﾄ_Prevﾎﾞﾀﾝ_Pressed()
     {
         if (GG_Data.MainSlg_Ref.CurStatus != MainSlg.STATUS.NORMAL)
         {
@@ -381,7 +381,7 @@ public partial class Interface : Control
         this.ﾕﾆｯﾄﾎﾞﾀﾝ初期化();
     }
 
-    private void ﾕﾆｯﾄﾘｽﾄ_Nextﾎﾞﾀﾝ_Pressd()
+    private void ﾕﾆｯﾄﾘｽﾄ_Nextﾎﾞﾀﾝ_Pressed()
     {
         if (GG_Data.MainSlg_Ref.CurStatus != MainSlg.STATUS.NORMAL)
         {

@@ -335,7 +335,7 @@ public partial class MainSlg : Node3D
 		Sound.Instance.MusicPlay(Sound.MUSIC_TYPE.MAIN);
 	}
 
-	public bool ﾕﾆｯﾄｾｯﾄ中の処理(float time_deltha)
+	public bool ﾕﾆｯﾄｾｯﾄ中の処理(float time_delta)
 	{
 		bool is_unit_setted_B = false;
 
@@ -369,7 +369,7 @@ public partial class MainSlg : Node3D
 			ﾕﾆｯﾄｾｯﾄ_ForSet.Position = ﾕﾆｯﾄｾｯﾄ座標取得(
 				選択中ﾀｲﾙ番号P.X,
 				選択中ﾀｲﾙ番号P.Y);
-			攻撃ﾀｲﾏｰF += time_deltha;
+			攻撃ﾀｲﾏｰF += time_delta;
 			// 0.1 s later the defender turns to face the attacker and starts its counterattack.
 			// Is敵攻撃中B limits this to once per battle.
 			if (攻撃ﾀｲﾏｰF >= 0.1f && Is敵攻撃中B == false)
@@ -710,7 +710,7 @@ public partial class MainSlg : Node3D
 		// ﾏｯﾌﾟ上判定ﾎﾟｲﾝﾄ番号
 		ｶｰｿﾙ中ﾀｲﾙ番号P.X = -1;
 		ｶｰｿﾙ中ﾀｲﾙ番号P.Y = -1;
-		var is_cusolr_in_map = false;
+		var is_cursor_in_map = false;
 		int map_point_x = -1;
 		int map_point_y = -1;
 		var is_my_point = false;
@@ -754,7 +754,7 @@ public partial class MainSlg : Node3D
 				{
 					if (GG_Data.支配勢力情報LLI[map_point_x][map_point_y] != (int)GG_Data.SEIRYOKU.選択不可)
 					{
-						is_cusolr_in_map = true;
+						is_cursor_in_map = true;
 
 						if (GG_Data.支配勢力情報LLI[map_point_x][map_point_y] == GG_Data.ﾌﾟﾚｲﾔｰ勢力I)
 						{
@@ -884,7 +884,7 @@ public partial class MainSlg : Node3D
 		}
 
 
-		if (is_cusolr_in_map)
+		if (is_cursor_in_map)
 		{
 			switch (CurStatus)
 			{
@@ -1221,7 +1221,7 @@ public partial class MainSlg : Node3D
 		Camera.Position = new Vector3(GG_Data.ｶﾒﾗ座標V2.X, Camera.Position.Y, GG_Data.ｶﾒﾗ座標V2.Y);
 	}
 
-	public void 敵ﾀｰﾝ処理(float deltha_time)
+	public void 敵ﾀｰﾝ処理(float delta_time)
 	{
 		// Runs every frame while CurStatus is ENEMY_TURN. The window states hold all other
 		// processing until the message allows a mode change. The camera-pan states advance one
@@ -1300,7 +1300,7 @@ public partial class MainSlg : Node3D
 
 			case SLG_STATUS.ENEMY_TURN_ATTACK_AFTER_SCREEN_MOVE:
 
-				if (ｽｸﾘｰﾝ移動Ctrl.攻撃処理(deltha_time))
+				if (ｽｸﾘｰﾝ移動Ctrl.攻撃処理(delta_time))
 				{
 					GG_Data.戦闘結果.Unit_Base.行動ﾌﾗｸﾞｾｯﾄ処理(true);
 					戦闘結果の反映();
@@ -2710,12 +2710,12 @@ public partial class MainSlg : Node3D
 		/// s later turns the defender to counterattack at its effect moment. It then waits for both
 		/// effects and a further 0.5 s. Returns true at the end, and the caller applies the result.
 		/// </summary>
-		public bool 攻撃処理(float deltha_time)
+		public bool 攻撃処理(float delta_time)
 		{
 			switch (CurStatus_ForBattle)
 			{
 				case STATUS.START:
-					攻撃ﾀｲﾏｰF += deltha_time;
+					攻撃ﾀｲﾏｰF += delta_time;
 					if (攻撃ﾀｲﾏｰF >= 0.8f)
 					{
 						CurStatus_ForBattle = STATUS.ATTACK_ENEMY;
@@ -2743,7 +2743,7 @@ public partial class MainSlg : Node3D
 				case STATUS.ATTACK_ENEMY_EFFECT:
 					Baseﾕﾆｯﾄ.ｾｯﾄ中ﾕﾆｯﾄﾃﾞｰﾀ.Position =
 						GG_Data.MainSlg_Ref.ﾕﾆｯﾄｾｯﾄ座標取得(移動元ﾎﾟｲﾝﾄ位置P.X, 移動元ﾎﾟｲﾝﾄ位置P.Y);
-					攻撃ﾀｲﾏｰF += deltha_time;
+					攻撃ﾀｲﾏｰF += delta_time;
 					if (攻撃ﾀｲﾏｰF >= 1.5f && Is自勢力攻撃中B == false)
 					{
 						Is自勢力攻撃中B = true;
@@ -2796,7 +2796,7 @@ public partial class MainSlg : Node3D
 
 					break;
 					case STATUS.WAIT:
-						攻撃ﾀｲﾏｰF += deltha_time;
+						攻撃ﾀｲﾏｰF += delta_time;
 						if(攻撃ﾀｲﾏｰF >=0.5f){
 							return true;
 						}

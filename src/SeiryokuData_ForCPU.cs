@@ -603,9 +603,9 @@ public class SeiryokuData_ForCPU
 							int i1 = koubo_base_LI[j].Y;
 
 							//攻撃ﾘｽﾄにある場合はこの移動ﾙｰﾄは情報から削除
-							foreach (Point attack_poin in 攻撃対象拠点LP)
+							foreach (Point attack_po in 攻撃対象拠点LP)
 							{
-								if (GG_Data.勢力L[i0].ﾕﾆｯﾄL[i1].ﾕﾆｯﾄ座標P == attack_poin)
+								if (GG_Data.勢力L[i0].ﾕﾆｯﾄL[i1].ﾕﾆｯﾄ座標P == attack_po)
 								{
 									//削除
 									koubo_base_LI.RemoveAt(j);

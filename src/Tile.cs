@@ -142,12 +142,12 @@ public partial class Tile : Node3D
 
         Color col = 勢力色ﾍﾞｰｽL[ﾌﾟﾚｲﾔｰ勢力I];
 
-        float brightunes = MainSlg_Ref.ﾀｲﾙ色変化度合F;//明るさ度合いF
+        float brightness = MainSlg_Ref.ﾀｲﾙ色変化度合F;//明るさ度合いF
 
-        float r = (col.R + brightunes) / 2;
-        float g = (col.G + brightunes) / 2;
-        float b = (col.B + brightunes) / 2;
-        float a = (col.A + brightunes / 0.7f) / 2;
+        float r = (col.R + brightness) / 2;
+        float g = (col.G + brightness) / 2;
+        float b = (col.B + brightness) / 2;
+        float a = (col.A + brightness / 0.7f) / 2;
 
         ﾍﾞｰｽMaterial.BlendMode = BaseMaterial3D.BlendModeEnum.Add;
         ﾍﾞｰｽMaterial.AlbedoColor = new Color(r, g, b, a);

@@ -85,7 +85,7 @@ public class UnitData
 	public bool							Is未行動B								= true;
 
 	#region	ｺﾝｽﾄﾗｸﾀ
-	public UnitData(int max_hp, int hp, float seni, UNIT_TYPE type, UnitSet.DIRECTION direction, SKILL skll, SeiryokuData snum)
+	public UnitData(int max_hp, int hp, float seni, UNIT_TYPE type, UnitSet.DIRECTION direction, SKILL skill, SeiryokuData snum)
 	{
 		SeiryokuData_Ref						= snum;
 		MaxHP_I									= max_hp;
@@ -94,7 +94,7 @@ public class UnitData
 		戦意F									= seni;
 		ﾕﾆｯﾄType								= type;
 		ﾕﾆｯﾄ向き								= direction;
-		ﾕﾆｯﾄｽｷﾙ									= skll;
+		ﾕﾆｯﾄｽｷﾙ									= skill;
 	}
 	#endregion
 

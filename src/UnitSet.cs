@@ -179,12 +179,12 @@ public partial class UnitSet : Node3D
     }
 
     //回転方向：+1が右回転、-1が左回転
-    public void 方向変更(int right_route_directon)
+    public void 方向変更(int right_route_direction)
     {
         // Steps the facing by the given amount and wraps within 0..3, e.g. LEFT(3)+1 gives 4 and
         // becomes UP(0), and UP(0)-1 gives -1 and becomes LEFT(3). Only steps of +1 or -1 wrap
         // correctly this way.
-        int furi_muki = (int)this.方向 + right_route_directon;
+        int furi_muki = (int)this.方向 + right_route_direction;
 
         if (furi_muki <= -1)
         {
