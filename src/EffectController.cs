@@ -157,7 +157,7 @@ public partial class EffectController : Node3D
 		switch( type )
 		{
 		  case  UnitData.UNIT_TYPE.歩兵:
-			GG_Data.MainSlg_Ref.ﾒｲﾝInterface.test++;
+			GG_Data.MainSlg_Ref.ﾒｲﾝInterface.歩兵攻撃ｴﾌｪｸﾄ数I++;
 			Sound.Instance.Play( Sound.SOUND_TYPE.ATTACK_歩兵 );
 			歩兵攻撃Node = GetNode<歩兵Slash2>( "歩兵" );
 

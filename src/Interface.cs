@@ -30,7 +30,7 @@ public partial class Interface : Control
     private WaitUnit[] 待機ﾕﾆｯﾄL;
 
     private Label Debugﾗﾍﾞﾙ;
-    public int test = 0;
+    public int 歩兵攻撃ｴﾌｪｸﾄ数I = 0;
     public override void _Ready()
     {
         ﾌｪｲｽﾞ終了ﾎﾞﾀﾝ = GetNode<TextureButton>("ﾌｪｲｽﾞ終了ﾎﾞﾀﾝ");
@@ -108,7 +108,7 @@ public partial class Interface : Control
     public override void _Process(double delta)
     {
         base._Process(delta);
-        Debugﾗﾍﾞﾙ.Text = test.ToString();
+        Debugﾗﾍﾞﾙ.Text = 歩兵攻撃ｴﾌｪｸﾄ数I.ToString();
 
         if (GG_Data.勢力L != null)
         {

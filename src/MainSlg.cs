@@ -1458,7 +1458,7 @@ public partial class MainSlg : Node3D
 					     npo_num++)
 					{
 						var zensen_kyoten =
-							cur_sl.前線拠点LI[cur_sl.ｾｯﾄ対象候補ﾎﾟｲﾝﾄﾘｽﾄ番号LI[npo_num]];
+							cur_sl.前線拠点L[cur_sl.ｾｯﾄ対象候補ﾎﾟｲﾝﾄﾘｽﾄ番号LI[npo_num]];
 						if (ﾕﾆｯﾄｾｯﾄの可否確認(GG_Data.Cur勢力I, zensen_kyoten.拠点P))
 						{
 							// Only bases with urgency above 0 can be chosen, and a tie keeps the
@@ -1480,7 +1480,7 @@ public partial class MainSlg : Node3D
 						UnitData u =
 							GG_Data.勢力L[GG_Data.Cur勢力I].ﾕﾆｯﾄL[cur_sl.ｾｯﾄ対象候補ﾕﾆｯﾄのﾘｽﾄ番号LI[0]];
 						ZensenKyoten kyoten =
-							cur_sl.前線拠点LI[cur_sl.ｾｯﾄ対象候補ﾎﾟｲﾝﾄﾘｽﾄ番号LI[source]];
+							cur_sl.前線拠点L[cur_sl.ｾｯﾄ対象候補ﾎﾟｲﾝﾄﾘｽﾄ番号LI[source]];
 						ﾕﾆｯﾄｾｯﾄ(
 							GG_Data.Cur勢力I,
 							u,
@@ -2066,22 +2066,22 @@ public partial class MainSlg : Node3D
 			sen_i_down += 0.2f;
 		}
 
-		battle_result.戦意_攻撃元I = base_u.戦意F - sen_i_down;
-		if (battle_result.戦意_攻撃元I < 0f)
+		battle_result.戦意_攻撃元F = base_u.戦意F - sen_i_down;
+		if (battle_result.戦意_攻撃元F < 0f)
 		{
-			battle_result.戦意_攻撃元I = 0f;
+			battle_result.戦意_攻撃元F = 0f;
 		}
 
 		if (battle_result.Isﾕﾆｯﾄ削除_攻撃元)
 		{
-			battle_result.戦意_攻撃元I = 5f;
+			battle_result.戦意_攻撃元F = 5f;
 		}
 
 		// The defender loses no morale.
-		battle_result.戦意_攻撃先I = tar_u.戦意F;
+		battle_result.戦意_攻撃先F = tar_u.戦意F;
 		if (battle_result.Isﾕﾆｯﾄ削除_攻撃先)
 		{
-			battle_result.戦意_攻撃先I = 5f;
+			battle_result.戦意_攻撃先F = 5f;
 		}
 
 		battle_result.物資減少_攻撃元I = busshi_base;
@@ -2180,8 +2180,8 @@ public partial class MainSlg : Node3D
 			return;
 		}
 
-		result.Unit_Base.戦意F = result.戦意_攻撃元I;
-		result.Unit_Tar.戦意F = result.戦意_攻撃先I;
+		result.Unit_Base.戦意F = result.戦意_攻撃元F;
+		result.Unit_Tar.戦意F = result.戦意_攻撃先F;
 		GG_Data.勢力L[result.Snum_攻撃元].物資I -= result.物資減少_攻撃元I;
 		GG_Data.勢力L[result.Snum_攻撃先].物資I -= result.物資減少_攻撃先I;
 
@@ -2571,8 +2571,8 @@ public partial class MainSlg : Node3D
 		public bool Isﾕﾆｯﾄ削除_攻撃元;
 		public bool Isﾕﾆｯﾄ削除_攻撃先;
 		public bool Isﾕﾆｯﾄ移動可B;
-		public float 戦意_攻撃元I;
-		public float 戦意_攻撃先I;
+		public float 戦意_攻撃元F;
+		public float 戦意_攻撃先F;
 		public int 物資減少_攻撃元I;
 		public int 物資減少_攻撃先I;
 

@@ -23,7 +23,7 @@ public class SeiryokuData_ForCPU
 	//隣接勢力ﾘｽﾄ
 	public List<int> 隣接勢力LI = new();
 	//前線拠点ﾘｽﾄ
-	public List<ZensenKyoten> 前線拠点LI = new();
+	public List<ZensenKyoten> 前線拠点L = new();
 	//隣接拠点の座標登録用
 	public List<Point> 隣接拠点PL = new();
 	//↑に登録した拠点の座標を持ってる隣接勢力
@@ -109,7 +109,7 @@ public class SeiryokuData_ForCPU
 		//隣接勢力
 		隣接勢力LI = new List<int>();
 		//前線拠点
-		前線拠点LI = new List<ZensenKyoten>();
+		前線拠点L = new List<ZensenKyoten>();
 		//各隣接拠点の座標確認用
 		隣接拠点PL = new List<Point>();
 		//攻撃元拠点と対象拠点
@@ -222,7 +222,7 @@ public class SeiryokuData_ForCPU
 	{
 		//初期化
 		隣接勢力LI.Clear();
-		前線拠点LI.Clear();
+		前線拠点L.Clear();
 		隣接拠点PL.Clear();
 
 		//すべての支配ﾎﾟｲﾝﾄから隣接勢力を検索
@@ -287,7 +287,7 @@ public class SeiryokuData_ForCPU
 			if (is_zensen)
 			{
 				//前線ﾎﾟｲﾝﾄﾘｽﾄに登録
-				前線拠点LI.Add(new ZensenKyoten(Sdata_Ref.支配拠点PL[i], Sdata_Ref, this));
+				前線拠点L.Add(new ZensenKyoten(Sdata_Ref.支配拠点PL[i], Sdata_Ref, this));
 			}
 		}
 	}
@@ -461,22 +461,22 @@ public class SeiryokuData_ForCPU
 		攻撃対象拠点LP.Clear();
 
 		//ﾘｽﾄ数分ﾙｰﾌﾟ
-		for (int i = 0; i < 前線拠点LI.Count; i++)
+		for (int i = 0; i < 前線拠点L.Count; i++)
 		{
 			//拠点ﾃﾞｰﾀの攻撃対象拠点抽出（自身を攻撃する拠点）
-			前線拠点LI[i].攻撃対象拠点の抽出();
+			前線拠点L[i].攻撃対象拠点の抽出();
 		}
 
 		//ﾘｽﾄ数分ﾙｰﾌﾟ
-		for (int i = 0; i < 前線拠点LI.Count; i++)
+		for (int i = 0; i < 前線拠点L.Count; i++)
 		{
 			//攻撃対象の拠点を取得出来た場合
-			if (前線拠点LI[i].攻撃対象の隣接敵拠点のﾘｽﾄ番号I != -1)
+			if (前線拠点L[i].攻撃対象の隣接敵拠点のﾘｽﾄ番号I != -1)
 			{
 				//攻撃元と攻撃対象の敵拠点ﾘｽﾄに登録
-				攻撃元拠点LP.Add(前線拠点LI[i].拠点P);
+				攻撃元拠点LP.Add(前線拠点L[i].拠点P);
 				// 攻撃元拠点LP and 攻撃対象拠点LP are parallel lists; the same index is one attack pair.
-				攻撃対象拠点LP.Add(前線拠点LI[i].隣接敵拠点L[前線拠点LI[i].攻撃対象の隣接敵拠点のﾘｽﾄ番号I].拠点P);
+				攻撃対象拠点LP.Add(前線拠点L[i].隣接敵拠点L[前線拠点L[i].攻撃対象の隣接敵拠点のﾘｽﾄ番号I].拠点P);
 			}
 		}
 	}
@@ -721,9 +721,9 @@ public class SeiryokuData_ForCPU
 				//前線拠点に居るか確認
 				bool is_zensen_ud = true;
 
-				for (int j = 0; j < 前線拠点LI.Count; j++)
+				for (int j = 0; j < 前線拠点L.Count; j++)
 				{
-					if (前線拠点LI[j].拠点P == ud.ﾕﾆｯﾄ座標P)
+					if (前線拠点L[j].拠点P == ud.ﾕﾆｯﾄ座標P)
 					{
 						is_zensen_ud = false;
 						break;
@@ -827,7 +827,7 @@ public class SeiryokuData_ForCPU
 		//現在注目している勢力の管理下にある前線拠点を指定した場合は
 		//ﾙｰﾄ判定が終了する
 
-		foreach (ZensenKyoten zk in 前線拠点LI)
+		foreach (ZensenKyoten zk in 前線拠点L)
 		{
 			//前線ﾎﾟｲﾝﾄと座標が一致
 			if (base_po == zk.拠点P)
@@ -917,14 +917,14 @@ public class SeiryokuData_ForCPU
 		ﾕﾆｯﾄｾｯﾄの緊急度LF.Clear();
 
 		//拠点ﾘｽﾄから緊急度を割り出して、緊急度のﾘｽﾄと対応した拠点のﾘｽﾄ番号を記録する
-		for (int i = 0; i < 前線拠点LI.Count; i++)
+		for (int i = 0; i < 前線拠点L.Count; i++)
 		{
 			//配置必要な拠点かどうか
-			if (前線拠点LI[i].Isﾕﾆｯﾄｾｯﾄ要B)
+			if (前線拠点L[i].Isﾕﾆｯﾄｾｯﾄ要B)
 			{
-				// The two lists are parallel; each index pairs a 前線拠点LI index with its urgency.
+				// The two lists are parallel; each index pairs a 前線拠点L index with its urgency.
 				ｾｯﾄ対象候補ﾎﾟｲﾝﾄﾘｽﾄ番号LI.Add(i);
-				ﾕﾆｯﾄｾｯﾄの緊急度LF.Add(前線拠点LI[i].ﾕﾆｯﾄｾｯﾄの緊急度F);
+				ﾕﾆｯﾄｾｯﾄの緊急度LF.Add(前線拠点L[i].ﾕﾆｯﾄｾｯﾄの緊急度F);
 			}
 		}
 	}

@@ -23,7 +23,7 @@ public class ZensenKyoten
 	/// Indices match 隣接敵拠点L because 拠点戦力比の計算 is called once per neighbour, in list order, and
 	/// always appends exactly one entry.
 	/// </summary>
-	public List<float>			対象拠点との戦力費FL;
+	public List<float>			対象拠点との戦力比FL;
 	public bool					Is隣接自勢力拠点のﾕﾆｯﾄ有無B;
 	public List<int>			隣接勢力LI;
 
@@ -91,7 +91,7 @@ public class ZensenKyoten
 		拠点P										= po;
 
 		隣接敵拠点L									= new List<ZensenKyoten>();
-		対象拠点との戦力費FL						= new List<float>();
+		対象拠点との戦力比FL						= new List<float>();
 		隣接勢力LI									= new List<int>();
 
 		for(int LI = 0; LI < sdata.ﾕﾆｯﾄL.Count; LI++)
@@ -230,8 +230,8 @@ public class ZensenKyoten
 		//ﾄﾞｯﾄがある場所（縁線拠点）には最低１体のﾕﾆｯﾄを置いておきたい
 		if(戦力F == -1)
 		{
-			// Keeps 対象拠点との戦力費FL aligned with 隣接敵拠点L even when no ratio can be computed.
-			対象拠点との戦力費FL.Add(-1);
+			// Keeps 対象拠点との戦力比FL aligned with 隣接敵拠点L even when no ratio can be computed.
+			対象拠点との戦力比FL.Add(-1);
 			Isﾕﾆｯﾄｾｯﾄ要B							= true;
 			if(tar_po_data.戦力F == -1)
 			{
@@ -251,7 +251,7 @@ public class ZensenKyoten
 			{
 				// 100 stands for "target undefended". It counts as the strongest ratio in
 				// 攻撃対象拠点の抽出.
-				対象拠点との戦力費FL.Add(100); return;
+				対象拠点との戦力比FL.Add(100); return;
 			}
 		}
 
@@ -264,28 +264,28 @@ public class ZensenKyoten
 		}
 
 		float						res_F			= 戦力F / temp_sen_F;
-		対象拠点との戦力費FL.Add(res_F);
+		対象拠点との戦力比FL.Add(res_F);
 
 		//検索
 		float						hikaku_F		= 0f;
 		int							ret_I			= -1;
 		// Rescans every ratio so far, so urgency follows the weakest matchup below 0.5. Entries of
 		// -1 or 0 also pass this test.
-		for(int LI = 0; LI < 対象拠点との戦力費FL.Count; LI++)
+		for(int LI = 0; LI < 対象拠点との戦力比FL.Count; LI++)
 		{
 			if(ret_I == -1)//初回
 			{
-				if(対象拠点との戦力費FL[LI] < 0.5f)
+				if(対象拠点との戦力比FL[LI] < 0.5f)
 				{
-					hikaku_F						= 対象拠点との戦力費FL[LI];
+					hikaku_F						= 対象拠点との戦力比FL[LI];
 					ret_I							= LI;
 				}
 			}
 			else
 			{
-				if(対象拠点との戦力費FL[LI] < hikaku_F)
+				if(対象拠点との戦力比FL[LI] < hikaku_F)
 				{
-					hikaku_F						= 対象拠点との戦力費FL[LI];
+					hikaku_F						= 対象拠点との戦力比FL[LI];
 					ret_I							= LI;
 				}
 			}
@@ -329,10 +329,10 @@ public class ZensenKyoten
 		{
 			if(Sdata_CPU_ref.攻撃対象勢力I == 隣接敵拠点L[LI].勢力番号I)
 			{//攻撃対象の選定
-				if(対象拠点との戦力費FL[LI] > temp)
+				if(対象拠点との戦力比FL[LI] > temp)
 				{
 					new_data							= LI;
-					temp								= 対象拠点との戦力費FL[LI];
+					temp								= 対象拠点との戦力比FL[LI];
 				}
 			}
 		}

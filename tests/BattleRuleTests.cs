@@ -76,7 +76,7 @@ public class BattleRuleTests
 		Assert.Equal((100 - toDefender, 100 - toAttacker), (r.HP_攻撃先, r.HP_攻撃元));
 		// The attacker loses 1.5 morale as infantry, else 2, and 0.2 more against a magician.
 		float down = (aType == "歩兵" ? 1.5f : 2f) + (dType == "魔術師" ? 0.2f : 0f);
-		Assert.Equal((Math.Max(0f, aMorale - down), dMorale), (r.戦意_攻撃元I, r.戦意_攻撃先I));
+		Assert.Equal((Math.Max(0f, aMorale - down), dMorale), (r.戦意_攻撃元F, r.戦意_攻撃先F));
 	}
 
 	[Fact]

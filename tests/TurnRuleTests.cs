@@ -168,7 +168,7 @@ public class TurnRuleTests
 		var cpu = GG_Data.勢力L_ForCPU[1];
 		cpu.隣接勢力の確認();
 		cpu.ﾕﾆｯﾄｾｯﾄ対象拠点の選出();
-		var need = cpu.ｾｯﾄ対象候補ﾎﾟｲﾝﾄﾘｽﾄ番号LI.Select((k, i) => (po: cpu.前線拠点LI[k].拠点P, urgency: cpu.ﾕﾆｯﾄｾｯﾄの緊急度LF[i]))
+		var need = cpu.ｾｯﾄ対象候補ﾎﾟｲﾝﾄﾘｽﾄ番号LI.Select((k, i) => (po: cpu.前線拠点L[k].拠点P, urgency: cpu.ﾕﾆｯﾄｾｯﾄの緊急度LF[i]))
 			.Where(e => e.po.X == 7).ToList();
 		Assert.Equal(new[] { 1, 2, 3, 4, 7 }, need.Select(e => e.po.Y));
 		Assert.Equal(new[] { 1f, 1f, 10f, 137.5f / 60f, 1f }, need.Select(e => e.urgency), new FloatEq());
