@@ -148,11 +148,11 @@ public class SeiryokuData
     /// <summary>
     /// 勢力情報に記されているﾃﾞｰﾀの反映
     /// </summary>
-    public void SetData(int datanum,string name,string expression,string init_po_list0,string init_po_list1,string init_po_list2)
+    public void SetData(int datanum,string name,string description,string init_po_list0,string init_po_list1,string init_po_list2)
     {
         NumDataI = datanum;
         名前S = name;
-        説明S = expression;
+        説明S = description;
         初期拠点LLI = new List<List<int>>();
         初期資金LI = new List<int>();
         初期物資LI = new List<int>();
@@ -295,19 +295,19 @@ public class SeiryokuData
             }
 
 
-            int mov;
+            int seni;
 
-            // Mages move 6, all other types 5.
+            // Mages start with morale 6, all other types 5.
             if (type == UnitData.UNIT_TYPE.魔術師)
             {
-                mov = 6;
+                seni = 6;
             }
             else
             {
-                mov = 5;
+                seni = 5;
             }
 
-            s1 = new UnitData(hp, max_hp, mov, type, UnitSet.DIRECTION.UP, skill,this);
+            s1 = new UnitData(max_hp, hp, seni, type, UnitSet.DIRECTION.UP, skill,this);
             ﾕﾆｯﾄL_初期.Add(s1);
         }
     }
@@ -391,19 +391,19 @@ public class SeiryokuData
         }
 
         //資金付与
-        var keiyu_1 = 10 + (int)(支配拠点PL.Count * 1.5f);
+        var 資金付与I = 10 + (int)(支配拠点PL.Count * 1.5f);
 
-        int MotyoryoukeiyuInt_ = 0;  //物資付与 初期状態
-        int SenikeiyuInt_ = 0;       //戦意付与 初期状態 
+        int 物資付与I = 0;  //物資付与 初期状態
+        int 戦意付与I = 0;       //戦意付与 初期状態 
 
         // Non-player factions gain 1 morale with a 1 in 4 chance; a 防御 or 鼓舞 policy overwrites
         // that gain below.
         if (NumDataI != GG_Data.ﾌﾟﾚｲﾔｰ勢力I)
         {
-            Random ram1 = new Random();
-            if(ram1.Next(0,4)==0)
+            Random rand = new Random();
+            if(rand.Next(0,4)==0)
             {
-                SenikeiyuInt_ = 1;  //戦意加算1
+                戦意付与I = 1;  //戦意加算1
             }
         }
 
@@ -411,48 +411,48 @@ public class SeiryokuData
         {
             case NAISEI.開発:  //開発内政
                 // At level 2 the multiplier is 1.25, so 20 base funds become 25 after truncation.
-                keiyu_1 = (int)(keiyu_1 * (1.05f + (内政ﾚﾍﾞﾙI * 0.1f)));  //資金5%加算 ﾚﾍﾞﾙ上昇ﾎﾞｰﾅｽ+
+                資金付与I = (int)(資金付与I * (1.05f + (内政ﾚﾍﾞﾙI * 0.1f)));  //資金5%加算 ﾚﾍﾞﾙ上昇ﾎﾞｰﾅｽ+
                 break;
             case NAISEI.友好:  //友好内政
-                keiyu_1 = (int)(keiyu_1 * (1.1f + (内政ﾚﾍﾞﾙI*0.2f)));  //10%加算 ﾚﾍﾞﾙ上昇ﾎﾞｰﾅｽ++
-                MotyoryoukeiyuInt_ = 30 + (5 * 内政ﾚﾍﾞﾙI);
+                資金付与I = (int)(資金付与I * (1.1f + (内政ﾚﾍﾞﾙI*0.2f)));  //10%加算 ﾚﾍﾞﾙ上昇ﾎﾞｰﾅｽ++
+                物資付与I = 30 + (5 * 内政ﾚﾍﾞﾙI);
                 break;
             case NAISEI.防御:  //防御内政
-                SenikeiyuInt_ = 1 + (int)(0.25f * 内政ﾚﾍﾞﾙI);  //戦意加算1
+                戦意付与I = 1 + (int)(0.25f * 内政ﾚﾍﾞﾙI);  //戦意加算1
                 break;
             case NAISEI.鼓舞:  //鼓舞内政
-                SenikeiyuInt_ = 2 + (int)(0.5f * 内政ﾚﾍﾞﾙI);
+                戦意付与I = 2 + (int)(0.5f * 内政ﾚﾍﾞﾙI);
                 break;
         }
 
         if (is_unit_notmove)
         {
-            MotyoryoukeiyuInt_ += 50;
+            物資付与I += 50;
         }
 
         // Each multiplier truncates separately, so the order of the computer and difficulty
         // bonuses can change the result by one.
         if (NumDataI != GG_Data.ﾌﾟﾚｲﾔｰ勢力I)
         {
-            keiyu_1 = (int)(keiyu_1 * 1.2f);  //20％ｺﾝﾋﾟｭｰﾀｰ加算
+            資金付与I = (int)(資金付与I * 1.2f);  //20％ｺﾝﾋﾟｭｰﾀｰ加算
         }
 
         //ｹﾞｰﾑﾚﾍﾞﾙによる追加設定
 		switch (GG_Data.ｹﾞｰﾑ難易度)
         {
             case GG_Data.GAME_LEVEL.簡単:
-                keiyu_1 = (int)(keiyu_1 * 0.85f);
+                資金付与I = (int)(資金付与I * 0.85f);
                 break;
             case GG_Data.GAME_LEVEL.げきむず:
-                keiyu_1 = (int)(keiyu_1 * 1.4f);
-                MotyoryoukeiyuInt_ = (int)(MotyoryoukeiyuInt_ * 1.4f);
+                資金付与I = (int)(資金付与I * 1.4f);
+                物資付与I = (int)(物資付与I * 1.4f);
                 break;
         }
 
         // The setters clamp funds and supplies to 9999 and morale to 999, so any excess is lost.
-        資金I += keiyu_1;
-        物資I += MotyoryoukeiyuInt_;
-        戦意I += SenikeiyuInt_;
+        資金I += 資金付与I;
+        物資I += 物資付与I;
+        戦意I += 戦意付与I;
     }
 
     /// <summary>
@@ -460,18 +460,18 @@ public class SeiryokuData
     /// </summary>
     public int 増兵ｺｽﾄの計算()
     {
-        int add_cant_int = 0;
+        int cost = 0;
         foreach (UnitData ud2 in ﾕﾆｯﾄL)
         {
             // Only units with a non-empty position count toward the cost, each adding MaxHP/10
             // rounded down.
             if (ud2.ﾕﾆｯﾄ座標P != Point.Empty)
             {
-                add_cant_int += ud2.MaxHP_I / 10;
+                cost += ud2.MaxHP_I / 10;
             }
         }
 
-        return add_cant_int;
+        return cost;
     }
 
     /// <summary>
@@ -512,11 +512,11 @@ public class SeiryokuData
         {
             // Credit includes the defeats the beaten faction had made itself, and two units are
             // added per credit point.
-            var fugeki_num_int = GG_Data.勢力L[tar_snum].撃破勢力数I + 1;  //撃破の数 
+            var gekiha_num = GG_Data.勢力L[tar_snum].撃破勢力数I + 1;  //撃破の数 
 
-            撃破勢力数I += fugeki_num_int;
+            撃破勢力数I += gekiha_num;
 
-            for (int ccint = 0; ccint < (fugeki_num_int * 2); ccint++)
+            for (int i = 0; i < (gekiha_num * 2); i++)
             {
                 ﾕﾆｯﾄ追加();
             }

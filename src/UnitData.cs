@@ -85,9 +85,9 @@ public class UnitData
 	public bool							Is未行動B								= true;
 
 	#region	ｺﾝｽﾄﾗｸﾀ
-	public UnitData(int max_hp, int hp, float seni, UNIT_TYPE type, UnitSet.DIRECTION direction, SKILL skill, SeiryokuData snum)
+	public UnitData(int max_hp, int hp, float seni, UNIT_TYPE type, UnitSet.DIRECTION direction, SKILL skill, SeiryokuData sdata)
 	{
-		SeiryokuData_Ref						= snum;
+		SeiryokuData_Ref						= sdata;
 		MaxHP_I									= max_hp;
 		HP_I									= hp;
 		MaxHP_初期I							= max_hp;
@@ -153,38 +153,38 @@ public class UnitData
 			}
 
 			//PCには加算なし
-			float	sonzai_bonus				= 0;
-			float	fri_bonus					= 1;
+			float	kaifuku_bonus				= 0;
+			float	cpu_bonus					= 1;
 
 			// Non-player forces get 20% more regeneration from skills, but not from the mage
 			// passive.
 			if(SeiryokuData_Ref.NumDataI != GG_Data.ﾌﾟﾚｲﾔｰ勢力I)
 			{
-				fri_bonus						= 1.2f;
+				cpu_bonus						= 1.2f;
 			}
 
 			if(SeiryokuData_Ref.内政 == SeiryokuData.NAISEI.回復)
 			{
-				sonzai_bonus					= 0.05f + SeiryokuData_Ref.内政ﾚﾍﾞﾙI * 0.01f;
+				kaifuku_bonus					= 0.05f + SeiryokuData_Ref.内政ﾚﾍﾞﾙI * 0.01f;
 			}
 
 			if(ﾕﾆｯﾄType == UNIT_TYPE.魔術師 && ((float)HP_I / MaxHP_I) < 0.066f)
 			{//ﾊﾟｯｼﾌﾞ回復技	HPが少ないとHPがちょっとづつ回復する
 				// Integer truncation: MaxHP 30 * 0.03 = 0.9 gives 0, so small units get nothing
 				// without a bonus.
-				HP_I							+= (int)(MaxHP_I * (0.03f + sonzai_bonus));
+				HP_I							+= (int)(MaxHP_I * (0.03f + kaifuku_bonus));
 			}
 
 			switch (ﾕﾆｯﾄｽｷﾙ)
 			{
 				case SKILL.HP回復Lv1:
-					HP_I						+= (int)(MaxHP_I * (0.02f + sonzai_bonus) * fri_bonus);
+					HP_I						+= (int)(MaxHP_I * (0.02f + kaifuku_bonus) * cpu_bonus);
 					break;
 				case SKILL.HP回復Lv2:
-					HP_I						+= (int)(MaxHP_I * (0.03f + sonzai_bonus) * fri_bonus);
+					HP_I						+= (int)(MaxHP_I * (0.03f + kaifuku_bonus) * cpu_bonus);
 					break;
 				case SKILL.HP回復Lv3:
-					HP_I						+= (int)(MaxHP_I * (0.04f + sonzai_bonus) * fri_bonus);
+					HP_I						+= (int)(MaxHP_I * (0.04f + kaifuku_bonus) * cpu_bonus);
 					break;
 				default:
 					break;
@@ -199,32 +199,32 @@ public class UnitData
 		{//残HP10%回復　拠点にいなくても「残弾補給」的な意味で回復で
 			Is未行動B							= true;
 
-			float fri_bonus						= 1;
+			float cpu_bonus						= 1;
 			if(SeiryokuData_Ref.NumDataI != GG_Data.ﾌﾟﾚｲﾔｰ勢力I)
 			{
-				fri_bonus						= 1.25f;
+				cpu_bonus						= 1.25f;
 			}
 
-			float sonzai_bonus					= 0;
+			float kaifuku_bonus					= 0;
 
 			if(SeiryokuData_Ref.内政 == SeiryokuData.NAISEI.回復)
 			{
-				sonzai_bonus					= 0.1f + SeiryokuData_Ref.内政ﾚﾍﾞﾙI * 0.05f;
+				kaifuku_bonus					= 0.1f + SeiryokuData_Ref.内政ﾚﾍﾞﾙI * 0.05f;
 			}
 
 			switch (ﾕﾆｯﾄｽｷﾙ)
 			{
 				case SKILL.HP回復Lv1:
-					HP_I						+= (int)(MaxHP_I * (0.15f + sonzai_bonus) * fri_bonus);
+					HP_I						+= (int)(MaxHP_I * (0.15f + kaifuku_bonus) * cpu_bonus);
 					break;
 				case SKILL.HP回復Lv2:
-					HP_I						+= (int)(MaxHP_I * (0.20f + sonzai_bonus) * fri_bonus);
+					HP_I						+= (int)(MaxHP_I * (0.20f + kaifuku_bonus) * cpu_bonus);
 					break;
 				case SKILL.HP回復Lv3:
-					HP_I						+= (int)(MaxHP_I * (0.25f + sonzai_bonus) * fri_bonus);
+					HP_I						+= (int)(MaxHP_I * (0.25f + kaifuku_bonus) * cpu_bonus);
 					break;
 				default:
-					HP_I						+= (int)(MaxHP_I * (0.1f + sonzai_bonus) * fri_bonus);
+					HP_I						+= (int)(MaxHP_I * (0.1f + kaifuku_bonus) * cpu_bonus);
 					break;
 			}
 			if(HP_I > MaxHP_I)
