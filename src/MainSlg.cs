@@ -62,7 +62,7 @@ public partial class MainSlg : Node3D
 	private Node3D ﾏｯﾌﾟObj;
 	private Tile ﾀｲﾙﾍﾞｰｽObj;
 	private List<List<Tile>> ﾀｲﾙﾘｽﾄLL;
-	private PackedScene TT;
+	private PackedScene TileScene_Base;
 
 	private FirstSelectInterface 勢力選択ｲﾝﾀｰﾌｪｲｽ;
 	private Area3D 判定ｴﾘｱ;
@@ -140,7 +140,7 @@ public partial class MainSlg : Node3D
 		ｵﾌﾟｼｮﾝWindow = GetNode<OptionWindow>("OptionWindow");
 
 		ﾀｲﾙﾍﾞｰｽObj = GetNode<Tile>("タイルBase");
-		TT = GD.Load<PackedScene>("res://Scene/SLG関連/Tile.tscn");
+		TileScene_Base = GD.Load<PackedScene>("res://Scene/SLG関連/Tile.tscn");
 		GD.Load<PackedScene>("");
 		ﾀｲﾙ = GetNode<MeshInstance3D>("タイル");
 		UnitScene_Base_歩兵 = GD.Load<PackedScene>("res://Scene/SLG関連/Unit_Set_歩兵.tscn");
@@ -173,7 +173,7 @@ public partial class MainSlg : Node3D
 			ﾀｲﾙﾘｽﾄLL.Add(new List<Tile>());
 			for (var z = 0; z < TILE_CONST.TILE_Z_NUM; z++)
 			{
-				var t = (Tile)TT.Instantiate();
+				var t = (Tile)TileScene_Base.Instantiate();
 
 				// Tiles are built x-major, so ﾀｲﾙﾘｽﾄLL[x][z] lines up with
 				// GG_Data.支配勢力情報LLI[x][z].
@@ -322,8 +322,8 @@ public partial class MainSlg : Node3D
 		// Map processing runs first so the cursor tile is current. On a frame where a click was
 		// used to place, move or cancel, reselection is skipped so that the same click does not
 		// pick the unit up again.
-		var isok = ﾕﾆｯﾄｾｯﾄ中の処理((float)delta);
-		ﾕﾆｯﾄ再選択処理(!isok);
+		var is_unit_setted = ﾕﾆｯﾄｾｯﾄ中の処理((float)delta);
+		ﾕﾆｯﾄ再選択処理(!is_unit_setted);
 		base._Process(delta);
 	}
 
@@ -500,13 +500,13 @@ public partial class MainSlg : Node3D
 								Sound.Instance.Play(Sound.SOUND_TYPE.UNIT_SET);
 
 								// 移動先が自勢力の拠点かどうか（どうかで戦意変化が違う）
-								var is_raiten = false;
-								// is_raiten has to be read before the tile is reassigned below;
+								var is_my_area = false;
+								// is_my_area has to be read before the tile is reassigned below;
 								// after that it would always be true.
 								if (GG_Data.支配勢力情報LLI[ｶｰｿﾙ中ﾀｲﾙ番号P.X][ｶｰｿﾙ中ﾀｲﾙ番号P.Y] ==
 								    GG_Data.ﾌﾟﾚｲﾔｰ勢力I)
 								{
-									is_raiten = true;
+									is_my_area = true;
 								}
 
 								ﾕﾆｯﾄｾｯﾄ_ForSet.移動での向き補正(
@@ -514,14 +514,14 @@ public partial class MainSlg : Node3D
 									ｶｰｿﾙ中ﾀｲﾙ番号P);
 
 								// ﾕﾆｯﾄを移動したので、ｶｰｿﾙがあてられた部分の勢力を変更
-								var old_sex =
+								var old_snum =
 									GG_Data.支配勢力情報LLI[ｶｰｿﾙ中ﾀｲﾙ番号P.X][ｶｰｿﾙ中ﾀｲﾙ番号P.Y];
 								// The previous owner is read before the overwrite, because
 								// 敵勢力撃破によるﾕﾆｯﾄ追加 below must receive that owner and not the player.
 								GG_Data.支配勢力情報LLI[ｶｰｿﾙ中ﾀｲﾙ番号P.X][ｶｰｿﾙ中ﾀｲﾙ番号P.Y] =
 									GG_Data.ﾌﾟﾚｲﾔｰ勢力I;
 
-								if (GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].敵勢力撃破によるﾕﾆｯﾄ追加(old_sex))
+								if (GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].敵勢力撃破によるﾕﾆｯﾄ追加(old_snum))
 								{
 									ﾒｯｾｰｼﾞWindow.描画開始(MessageWindow.TYPE.SEIRYOKU_GEKIHA);
 									CurStatus = STATUS.ENEMY_TURN;
@@ -529,7 +529,7 @@ public partial class MainSlg : Node3D
 								}
 
 								GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].ﾕﾆｯﾄL[選択中ﾕﾆｯﾄ番号I]
-									.移動での戦意変動(is_raiten);
+									.移動での戦意変動(is_my_area);
 								GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].ﾕﾆｯﾄL[選択中ﾕﾆｯﾄ番号I]
 									.行動ﾌﾗｸﾞｾｯﾄ処理(true);
 
@@ -696,15 +696,15 @@ public partial class MainSlg : Node3D
 
 		// カメラからﾚｲをだす
 		// Create a Ray query (connects start and end points)
-		var rayArray = new PhysicsRayQueryParameters3D();
-		rayArray.From = rayOrigin;
-		rayArray.To = rayEnd;
+		var rayQuery = new PhysicsRayQueryParameters3D();
+		rayQuery.From = rayOrigin;
+		rayQuery.To = rayEnd;
 
 		var worldspace = Camera.GetWorld3D().DirectSpaceState;
 
 		// ﾚｲを実行して同期することで、ｶﾒﾗからﾚｲが伸び当たり判定された位置情報が、
 		// Dictionaryの形式で返って来る
-		var result = worldspace.IntersectRay(rayArray);
+		var result = worldspace.IntersectRay(rayQuery);
 		ｶｰｿﾙ判定座標V3 = Vector3.Zero;
 
 		// ﾏｯﾌﾟ上判定ﾎﾟｲﾝﾄ番号
@@ -766,7 +766,7 @@ public partial class MainSlg : Node3D
 		}
 
 
-		bool is_my_rinsetu;
+		bool is_enemy_unit_rinsetu;
 		switch (CurStatus)
 		{
 			case STATUS.FADE_IN:
@@ -793,22 +793,22 @@ public partial class MainSlg : Node3D
 				// tiles.
 				for (int x = 0; x < ﾀｲﾙﾘｽﾄLL.Count; x++)
 				{
-					var sl_scai = GG_Data.支配勢力情報LLI[x];
+					var shihai_row = GG_Data.支配勢力情報LLI[x];
 					for (int z = 0; z < ﾀｲﾙﾘｽﾄLL[x].Count; z++)
 					{
-						var sex = (GG_Data.SEIRYOKU)sl_scai[z];
-						if (sex == GG_Data.SEIRYOKU.独立勢力)
+						var seiryoku = (GG_Data.SEIRYOKU)shihai_row[z];
+						if (seiryoku == GG_Data.SEIRYOKU.独立勢力)
 						{
 							ﾀｲﾙﾘｽﾄLL[x][z].色変更(
 								Tile.TILE_STATUS.ENEMY_POINT,
 								(int)GG_Data.SEIRYOKU.独立勢力
 							);
 						}
-						else if (sex == GG_Data.SEIRYOKU.選択不可)
+						else if (seiryoku == GG_Data.SEIRYOKU.選択不可)
 						{
 							ﾀｲﾙﾘｽﾄLL[x][z].色変更(Tile.TILE_STATUS.CANNOT_SELECT);
 						}
-						else if (sl_scai[z] == GG_Data.ﾌﾟﾚｲﾔｰ勢力I)
+						else if (shihai_row[z] == GG_Data.ﾌﾟﾚｲﾔｰ勢力I)
 						{
 							if (!is_my_point)
 							{
@@ -846,10 +846,10 @@ public partial class MainSlg : Node3D
 			case STATUS.UNIT_SETTING:
 				for (int x = 0; x < ﾀｲﾙﾘｽﾄLL.Count; x++)
 				{
-					var sl_scai = GG_Data.支配勢力情報LLI[x];
+					var shihai_row = GG_Data.支配勢力情報LLI[x];
 					for (int z = 0; z < ﾀｲﾙﾘｽﾄLL[x].Count; z++)
 					{
-						if (sl_scai[z] != GG_Data.ﾌﾟﾚｲﾔｰ勢力I)
+						if (shihai_row[z] != GG_Data.ﾌﾟﾚｲﾔｰ勢力I)
 						{
 							ﾀｲﾙﾘｽﾄLL[x][z].色変更(
 								Tile.TILE_STATUS.CANNOT_SELECT,
@@ -866,13 +866,13 @@ public partial class MainSlg : Node3D
 
 				break;
 			case STATUS.UNIT_MOVE:
-				is_my_rinsetu = 敵ﾕﾆｯﾄ隣接判定(GG_Data.ﾌﾟﾚｲﾔｰ勢力I, 選択中ﾀｲﾙ番号P.X, 選択中ﾀｲﾙ番号P.Y);
+				is_enemy_unit_rinsetu = 敵ﾕﾆｯﾄ隣接判定(GG_Data.ﾌﾟﾚｲﾔｰ勢力I, 選択中ﾀｲﾙ番号P.X, 選択中ﾀｲﾙ番号P.Y);
 				for (int x = 0; x < ﾀｲﾙﾘｽﾄLL.Count; x++)
 				{
 					for (int z = 0; z < ﾀｲﾙﾘｽﾄLL[x].Count; z++)
 					{
 						ﾀｲﾙﾘｽﾄLL[x][z].色変更(Tile.TILE_STATUS.CANNOT_SELECT);
-						if (選択可能ﾎﾟｲﾝﾄ判定(STATUS.UNIT_MOVE, GG_Data.ﾌﾟﾚｲﾔｰ勢力I, x, z, is_my_rinsetu))
+						if (選択可能ﾎﾟｲﾝﾄ判定(STATUS.UNIT_MOVE, GG_Data.ﾌﾟﾚｲﾔｰ勢力I, x, z, is_enemy_unit_rinsetu))
 						{
 							ﾀｲﾙﾘｽﾄLL[x][z].色変更(Tile.TILE_STATUS.NOT_SELECT);
 						}
@@ -898,16 +898,16 @@ public partial class MainSlg : Node3D
 						if (Is勢力選択中B && 勢力選択ｲﾝﾀｰﾌｪｲｽ.CurStatus ==
 						    FirstSelectInterface.STATUS.WAITING_FOR_SELECT_SEIRYOKU)
 						{
-							var scai = GG_Data.支配勢力情報LLI[map_point_x][map_point_y];
+							var tile_snum = GG_Data.支配勢力情報LLI[map_point_x][map_point_y];
 							// Tiles with owner 47 or 48 cannot be chosen as the player's faction.
-							if (scai == (int)GG_Data.SEIRYOKU.独立勢力 ||
-							    scai == (int)GG_Data.SEIRYOKU.選択不可)
+							if (tile_snum == (int)GG_Data.SEIRYOKU.独立勢力 ||
+							    tile_snum == (int)GG_Data.SEIRYOKU.選択不可)
 							{
 								break;
 							}
 
-							GG_Data.ﾌﾟﾚｲﾔｰ勢力I = scai;
-							勢力選択ｲﾝﾀｰﾌｪｲｽ.勢力選択ｳｨﾝﾄﾞｳの再表示(scai);
+							GG_Data.ﾌﾟﾚｲﾔｰ勢力I = tile_snum;
+							勢力選択ｲﾝﾀｰﾌｪｲｽ.勢力選択ｳｨﾝﾄﾞｳの再表示(tile_snum);
 						}
 					}
 					else
@@ -936,14 +936,14 @@ public partial class MainSlg : Node3D
 					break;
 				case STATUS.UNIT_MOVE:
 					// ﾕﾆｯﾄ移動時
-					is_my_rinsetu = 敵ﾕﾆｯﾄ隣接判定(GG_Data.ﾌﾟﾚｲﾔｰ勢力I, 選択中ﾀｲﾙ番号P.X,
+					is_enemy_unit_rinsetu = 敵ﾕﾆｯﾄ隣接判定(GG_Data.ﾌﾟﾚｲﾔｰ勢力I, 選択中ﾀｲﾙ番号P.X,
 						選択中ﾀｲﾙ番号P.Y);
 					if (選択可能ﾎﾟｲﾝﾄ判定(
 						    STATUS.UNIT_MOVE,
 						    GG_Data.ﾌﾟﾚｲﾔｰ勢力I,
 						    map_point_x,
 						    map_point_y,
-						    is_my_rinsetu
+						    is_enemy_unit_rinsetu
 					    ))
 					{
 						if (DdInput.Isﾏｳｽ左ﾎﾞﾀﾝ_Pressing)
@@ -1279,18 +1279,18 @@ public partial class MainSlg : Node3D
 			case SLG_STATUS.ENEMY_TURN_UNITOMOVE_AFTER_SCREEN_MOVE:
 				if (ｽｸﾘｰﾝ移動Ctrl.ﾕﾆｯﾄ移動処理())
 				{
-					bool is_raiten = false;
+					bool is_my_area = false;
 					if (GG_Data.支配勢力情報LLI[ｽｸﾘｰﾝ移動Ctrl.移動先ﾎﾟｲﾝﾄ位置P.X][ｽｸﾘｰﾝ移動Ctrl.移動先ﾎﾟｲﾝﾄ位置P.Y] ==
 					    GG_Data.Cur勢力I)
 					{
-						is_raiten = true;
+						is_my_area = true;
 					}
 
 					移動処理と支配勢力変更処理(
 						GG_Data.Cur勢力I,
 						ｽｸﾘｰﾝ移動Ctrl.Baseﾕﾆｯﾄ,
 						ｽｸﾘｰﾝ移動Ctrl.移動先ﾎﾟｲﾝﾄ位置P);
-					ｽｸﾘｰﾝ移動Ctrl.Baseﾕﾆｯﾄ.移動での戦意変動(is_raiten);
+					ｽｸﾘｰﾝ移動Ctrl.Baseﾕﾆｯﾄ.移動での戦意変動(is_my_area);
 					ｽｸﾘｰﾝ移動Ctrl.Baseﾕﾆｯﾄ.行動ﾌﾗｸﾞｾｯﾄ処理(true);
 					CurSLG_Status = SLG_STATUS.ENEMY_TURN;
 					Is勢力ﾀｰﾝ継続B = true;
@@ -1443,8 +1443,8 @@ public partial class MainSlg : Node3D
 				while (cur_sl.ｾｯﾄ対象候補ﾎﾟｲﾝﾄﾘｽﾄ番号LI.Count > 0 &&
 				       cur_sl.ｾｯﾄ対象候補ﾕﾆｯﾄのﾘｽﾄ番号LI.Count > 0)
 				{
-					var source = -1;
-					var max_source = 0f;
+					var select_num = -1;
+					var max_urgency = 0f;
 					// Placement stops once funds are below the HP of the next candidate unit.
 					if (cur_sl.Sdata_Ref.資金I < cur_sl.Sdata_Ref.ﾕﾆｯﾄL[cur_sl.ｾｯﾄ対象候補ﾕﾆｯﾄのﾘｽﾄ番号LI[0]].HP_I
 					   )
@@ -1463,15 +1463,15 @@ public partial class MainSlg : Node3D
 						{
 							// Only bases with urgency above 0 can be chosen, and a tie keeps the
 							// earlier entry.
-							if (cur_sl.ﾕﾆｯﾄｾｯﾄの緊急度LF[npo_num] > max_source)
+							if (cur_sl.ﾕﾆｯﾄｾｯﾄの緊急度LF[npo_num] > max_urgency)
 							{
-								source = npo_num;
-								max_source = cur_sl.ﾕﾆｯﾄｾｯﾄの緊急度LF[npo_num];
+								select_num = npo_num;
+								max_urgency = cur_sl.ﾕﾆｯﾄｾｯﾄの緊急度LF[npo_num];
 							}
 						}
 					}
 
-					if (source == -1)
+					if (select_num == -1)
 					{
 						break;
 					}
@@ -1480,7 +1480,7 @@ public partial class MainSlg : Node3D
 						UnitData u =
 							GG_Data.勢力L[GG_Data.Cur勢力I].ﾕﾆｯﾄL[cur_sl.ｾｯﾄ対象候補ﾕﾆｯﾄのﾘｽﾄ番号LI[0]];
 						ZensenKyoten kyoten =
-							cur_sl.前線拠点L[cur_sl.ｾｯﾄ対象候補ﾎﾟｲﾝﾄﾘｽﾄ番号LI[source]];
+							cur_sl.前線拠点L[cur_sl.ｾｯﾄ対象候補ﾎﾟｲﾝﾄﾘｽﾄ番号LI[select_num]];
 						ﾕﾆｯﾄｾｯﾄ(
 							GG_Data.Cur勢力I,
 							u,
@@ -1489,8 +1489,8 @@ public partial class MainSlg : Node3D
 							false);
 
 						cur_sl.ｾｯﾄ対象候補ﾕﾆｯﾄのﾘｽﾄ番号LI.RemoveAt(0);
-						cur_sl.ｾｯﾄ対象候補ﾎﾟｲﾝﾄﾘｽﾄ番号LI.RemoveAt(source);
-						cur_sl.ﾕﾆｯﾄｾｯﾄの緊急度LF.RemoveAt(source);
+						cur_sl.ｾｯﾄ対象候補ﾎﾟｲﾝﾄﾘｽﾄ番号LI.RemoveAt(select_num);
+						cur_sl.ﾕﾆｯﾄｾｯﾄの緊急度LF.RemoveAt(select_num);
 					}
 				}
 			}
@@ -1738,7 +1738,7 @@ public partial class MainSlg : Node3D
 		// from 1 in 2 on げきむず to 1 in 12 on 簡単.
 		if (es.内政ﾚﾍﾞﾙI == 0)
 		{
-			List<int> z_list = new List<int>();
+			List<int> naisei_list = new List<int>();
 			for (int naisei_id = 0; naisei_id < es.内政待機ﾚﾍﾞﾙLI.Count; naisei_id++)
 			{
 				// Each list index is cast to NAISEI, so position i in 内政待機ﾚﾍﾞﾙLI must be the
@@ -1746,7 +1746,7 @@ public partial class MainSlg : Node3D
 				// be the current policy or 友好.
 				if (内政実施判定(es, (SeiryokuData.NAISEI)naisei_id))
 				{
-					z_list.Add(naisei_id);
+					naisei_list.Add(naisei_id);
 				}
 			}
 
@@ -1777,14 +1777,14 @@ public partial class MainSlg : Node3D
 
 			if (rand.Next(0, rand_source) == 0)
 			{
-				if (z_list.Count >= 1)
+				if (naisei_list.Count >= 1)
 				{
 					var cur_naisei = (int)es.内政;
-					var rand_z = rand.Next(0, z_list.Count);
-					es.内政 = (SeiryokuData.NAISEI)z_list[rand_z];
+					var rand_naisei = rand.Next(0, naisei_list.Count);
+					es.内政 = (SeiryokuData.NAISEI)naisei_list[rand_naisei];
 					// The new policy takes its waiting level. The old policy's waiting level is
 					// rerolled to 0–2 and its wait count reset to 0.
-					es.内政ﾚﾍﾞﾙI = es.内政待機ﾚﾍﾞﾙLI[z_list[rand_z]];
+					es.内政ﾚﾍﾞﾙI = es.内政待機ﾚﾍﾞﾙLI[naisei_list[rand_naisei]];
 					es.内政実行ﾀｰﾝI = -1;
 					es.内政待機ﾚﾍﾞﾙLI[cur_naisei] = rand.Next(0, 3);
 					es.内政待機ﾀｰﾝLI[cur_naisei] = 0;
@@ -2648,26 +2648,26 @@ public partial class MainSlg : Node3D
 		public bool ｽｸﾘｰﾝ移動処理(Camera3D camera)
 		{
 			Vector2I screen_size = DisplayServer.WindowGetSize();
-			Vector2 mousePos = new Vector2(screen_size.X / 2, screen_size.Y / 2);
+			Vector2 centerPos = new Vector2(screen_size.X / 2, screen_size.Y / 2);
 
 			// camera.project_origin() 返って来るのは、ﾚｲが始まる位置
-			Vector3 rayOrigin = camera.ProjectRayOrigin(mousePos);
+			Vector3 rayOrigin = camera.ProjectRayOrigin(centerPos);
 
 			// camera.project_position() 返って来るのは、ﾚｲがどっち向きに伸びていくか
-			Vector3 rayEnd = camera.ProjectPosition(mousePos, 1000);
+			Vector3 rayEnd = camera.ProjectPosition(centerPos, 1000);
 
 
 			// カメラからﾚｲをだす
 			// Create a Ray query (connects start and end points)
-			PhysicsRayQueryParameters3D rayArray = new PhysicsRayQueryParameters3D();
-			rayArray.From = rayOrigin;
-			rayArray.To = rayEnd;
+			PhysicsRayQueryParameters3D rayQuery = new PhysicsRayQueryParameters3D();
+			rayQuery.From = rayOrigin;
+			rayQuery.To = rayEnd;
 
 			var worldspace = camera.GetWorld3D().DirectSpaceState;
 
 			// ﾚｲを実行して同期することで、ｶﾒﾗからﾚｲが伸び当たり判定された位置情報が、
 			// Dictionaryの形式で返って来る
-			Godot.Collections.Dictionary result = worldspace.IntersectRay(rayArray);
+			Godot.Collections.Dictionary result = worldspace.IntersectRay(rayQuery);
 			Vector3 collider = (Vector3)result["position"];
 
 			Vector2 dis_vec = 移動先ﾎﾟｲﾝﾄ座標V2 - new Vector2(collider.X, collider.Z);
