@@ -71,15 +71,15 @@ public partial class DdFunc : Node
 			// several lines it stays null, and every Read call then throws.
 			if (読み込みﾃﾞｰﾀLS.Count == 1)
 			{
-				var aru = 読み込みﾃﾞｰﾀLS[0].Split(',').ToList();
+				var split_list = 読み込みﾃﾞｰﾀLS[0].Split(',').ToList();
 
 				// DdSW ends every value with a comma, so a line like "3,abc," splits into a
 				// trailing empty entry that is dropped here.
-				if (aru[^1] == "")
+				if (split_list[^1] == "")
 				{
-					aru.RemoveAt(aru.Count - 1);
+					split_list.RemoveAt(split_list.Count - 1);
 				}
-				読み込み区切りﾃﾞｰﾀLS = aru;
+				読み込み区切りﾃﾞｰﾀLS = split_list;
 			}
 
 		}

@@ -35,8 +35,8 @@ public partial class EffectController : Node3D
 	// Called every frame. 'delta' is the elapsed time since the previous frame.
 	public override void _Process(double delta)
 	{
-		float a = 30f;
-		float f = 0;
+		float offset_y = 30f;
+		float alpha = 0;
 
 		// Timeline in seconds: slash until 0.8, number fades in until 1.1, holds until 1.6, fades
 		// out until 1.9, then the node removes itself.
@@ -58,21 +58,21 @@ public partial class EffectController : Node3D
 				歩兵攻撃Node.Free();
 				歩兵攻撃Node = null;
 			}
-			// f is the number's alpha (0 to 255) and a its vertical pixel offset. At Time 0.95
-			// this gives f = 127.5 and a = 15, so the number rises into place as it appears.
-			f = 255f*(Time - 0.8f)/0.3f;
-			a = 30f*(1.1f - Time)/0.3f;
+			// alpha runs from 0 to 255 and offset_y is the number's vertical pixel offset. At Time 0.95
+			// this gives alpha = 127.5 and offset_y = 15, so the number rises into place as it appears.
+			alpha = 255f*(Time - 0.8f)/0.3f;
+			offset_y = 30f*(1.1f - Time)/0.3f;
 			if( Time > 1.1f )
 			{
 				CurStatus = STATUS.NUMBER;
 
-				a = 0f;
-				f = 255f;
+				offset_y = 0f;
+				alpha = 255f;
 			}
 			break;
 		case    STATUS.NUMBER:
-			a = 0f;
-			f = 255f;
+			offset_y = 0f;
+			alpha = 255f;
 			if( Time > 1.6f )
 			{
 				CurStatus = STATUS.NUMBER_FADE_OUT;
@@ -80,12 +80,12 @@ public partial class EffectController : Node3D
 			break;
 		case    STATUS.NUMBER_FADE_OUT:
 			// The offset runs from 0 to -30, so the number keeps rising while it fades out.
-			a = -30f*(Time - 1.6f)/0.3f;
-			f = 255f*(1.9f - Time)/0.3f;
+			offset_y = -30f*(Time - 1.6f)/0.3f;
+			alpha = 255f*(1.9f - Time)/0.3f;
 			if( Time > 1.9f )
 			{
-				a = -30f;
-				f = 0;
+				offset_y = -30f;
+				alpha = 0;
 				// Runs only once, because QueueFree ends this node and the state never advances
 				// past this point.
 				Slg_Ref.ｴﾌｪｸﾄ終了数I++;
@@ -131,8 +131,8 @@ public partial class EffectController : Node3D
 		if( CurStatus != STATUS.EFFECT && ﾅﾝﾊﾞｰNode != null )
 		{
 			Vector2 sc = GG_Data.MainSlg_Ref.ｽｸﾘｰﾝ座標取得_From3D座標( ﾀﾞﾒｰｼﾞ表示座標V3 );
-			ﾅﾝﾊﾞｰNode.SetPosi( (int)sc.X, (int)sc.Y+(int)a, true );
-			ﾅﾝﾊﾞｰNode.SetAlpha( (int)f );
+			ﾅﾝﾊﾞｰNode.SetPosi( (int)sc.X, (int)sc.Y+(int)offset_y, true );
+			ﾅﾝﾊﾞｰNode.SetAlpha( (int)alpha );
 			ﾅﾝﾊﾞｰNode.Visible = true;
 		}
 		else

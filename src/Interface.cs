@@ -244,14 +244,14 @@ public partial class Interface : Control
             Isｶｰｿﾙ_ｲﾝﾀｰﾌｪｲｽ内B = false;
         }
 
-        bool isflg = false;
+        bool is_one_page = false;
         if (this.ﾕﾆｯﾄﾍﾟｰｼﾞ数の取得() == 1)
         {
-            isflg = true;
+            is_one_page = true;
         }
         //ﾕﾆｯﾄ送りﾎﾞﾀﾝ使用不可能化処理
-        ﾕﾆｯﾄﾘｽﾄ_PrevButton.Disabled = isflg;
-        ﾕﾆｯﾄﾘｽﾄ_NextButton.Disabled = isflg;
+        ﾕﾆｯﾄﾘｽﾄ_PrevButton.Disabled = is_one_page;
+        ﾕﾆｯﾄﾘｽﾄ_NextButton.Disabled = is_one_page;
     }
 
     //オプションボタンを押したとき

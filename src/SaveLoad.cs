@@ -48,9 +48,9 @@ public partial class SaveLoad : Control
 		// the slot file number.
 		for (int iL = 0; iL < 12; iL++)
 		{
-			SaveLoadButton Cur解析ボタンC = GetNode<SaveLoadButton>("SaveLoadButton_" + iL);
-			Cur解析ボタンC.初期化(this);
-			ﾃﾞｰﾀﾎﾞﾀﾝL.Add(Cur解析ボタンC);
+			SaveLoadButton button = GetNode<SaveLoadButton>("SaveLoadButton_" + iL);
+			button.初期化(this);
+			ﾃﾞｰﾀﾎﾞﾀﾝL.Add(button);
 		}
 
 		//モード依存初期化
@@ -178,9 +178,9 @@ public partial class SaveLoad : Control
 
 	public void ﾎﾞﾀﾝ有効化(bool is_enable)
 	{
-		foreach (SaveLoadButton cur_ﾋﾞｭｱｲﾃﾑ_OBJ in ﾃﾞｰﾀﾎﾞﾀﾝL)
+		foreach (SaveLoadButton button in ﾃﾞｰﾀﾎﾞﾀﾝL)
 		{
-			cur_ﾋﾞｭｱｲﾃﾑ_OBJ.ﾎﾞﾀﾝ有効化(is_enable);
+			button.ﾎﾞﾀﾝ有効化(is_enable);
 		}
 	}
 

@@ -496,7 +496,7 @@ public class SeiryokuData_ForCPU
 				bool is_enemy = false;
 
 				//今回移動を起こせる範囲の拠点ﾘｽﾄ番号
-				List<Point> koubo_base_LI = new();
+				List<Point> kouho_base_PL = new();
 
 				//ﾕﾆｯﾄの座標を基準に攻撃対象の拠点を確認
 				//左
@@ -509,7 +509,7 @@ public class SeiryokuData_ForCPU
 				if (po_0.X != -1)
 				{
 					is_enemy = true;
-					koubo_base_LI.Add(po_0);
+					kouho_base_PL.Add(po_0);
 				}
 
 				//右
@@ -521,7 +521,7 @@ public class SeiryokuData_ForCPU
 				if (po_1.X != -1)
 				{
 					is_enemy = true;
-					koubo_base_LI.Add(po_1);
+					kouho_base_PL.Add(po_1);
 				}
 
 				//下
@@ -533,7 +533,7 @@ public class SeiryokuData_ForCPU
 				if (po_2.X != -1)
 				{
 					is_enemy = true;
-					koubo_base_LI.Add(po_2);
+					kouho_base_PL.Add(po_2);
 				}
 
 				//上
@@ -545,11 +545,11 @@ public class SeiryokuData_ForCPU
 				if (po_3.X != -1)
 				{
 					is_enemy = true;
-					koubo_base_LI.Add(po_3);
+					kouho_base_PL.Add(po_3);
 				}
 
 				//侵略可能拠点リストが０の場合
-				if (koubo_base_LI.Count == 0)
+				if (kouho_base_PL.Count == 0)
 				{
 					//それぞれの位置に移動して侵略できるか確認
 					if (GG_Data.MainSlg_Ref.侵略可能ﾎﾟｲﾝﾄ判定(
@@ -558,7 +558,7 @@ public class SeiryokuData_ForCPU
 						ud.ﾕﾆｯﾄ座標P.Y))
 					{
 						//今回移動を起こせる範囲の拠点ﾘｽﾄ番号
-						koubo_base_LI.Add(new Point(ud.ﾕﾆｯﾄ座標P.X - 1, ud.ﾕﾆｯﾄ座標P.Y));
+						kouho_base_PL.Add(new Point(ud.ﾕﾆｯﾄ座標P.X - 1, ud.ﾕﾆｯﾄ座標P.Y));
 					}
 
 					if (GG_Data.MainSlg_Ref.侵略可能ﾎﾟｲﾝﾄ判定(
@@ -567,7 +567,7 @@ public class SeiryokuData_ForCPU
 						ud.ﾕﾆｯﾄ座標P.Y))
 					{
 						//今回移動を起こせる範囲の拠点ﾘｽﾄ番号
-						koubo_base_LI.Add(new Point(ud.ﾕﾆｯﾄ座標P.X + 1, ud.ﾕﾆｯﾄ座標P.Y));
+						kouho_base_PL.Add(new Point(ud.ﾕﾆｯﾄ座標P.X + 1, ud.ﾕﾆｯﾄ座標P.Y));
 					}
 
 					if (GG_Data.MainSlg_Ref.侵略可能ﾎﾟｲﾝﾄ判定(
@@ -576,7 +576,7 @@ public class SeiryokuData_ForCPU
 						ud.ﾕﾆｯﾄ座標P.Y - 1))
 					{
 						//今回移動を起こせる範囲の拠点ﾘｽﾄ番号
-						koubo_base_LI.Add(new Point(ud.ﾕﾆｯﾄ座標P.X, ud.ﾕﾆｯﾄ座標P.Y - 1));
+						kouho_base_PL.Add(new Point(ud.ﾕﾆｯﾄ座標P.X, ud.ﾕﾆｯﾄ座標P.Y - 1));
 					}
 
 					if (GG_Data.MainSlg_Ref.侵略可能ﾎﾟｲﾝﾄ判定(
@@ -585,30 +585,30 @@ public class SeiryokuData_ForCPU
 						ud.ﾕﾆｯﾄ座標P.Y + 1))
 					{
 						//今回移動を起こせる範囲の拠点ﾘｽﾄ番号
-						koubo_base_LI.Add(new Point(ud.ﾕﾆｯﾄ座標P.X, ud.ﾕﾆｯﾄ座標P.Y + 1));
+						kouho_base_PL.Add(new Point(ud.ﾕﾆｯﾄ座標P.X, ud.ﾕﾆｯﾄ座標P.Y + 1));
 					}
 				}
 
 				//要素数
-				if (koubo_base_LI.Count != 0)
+				if (kouho_base_PL.Count != 0)
 				{
 					//移動先の拠点が今攻撃対象に登録されてないかを調べる
 					if (is_enemy)
 					{
 						// Runs backwards, so a removal does not skip the candidate after it.
-						for (int j = koubo_base_LI.Count - 1; j >= 0; j--)
+						for (int j = kouho_base_PL.Count - 1; j >= 0; j--)
 						{
 							//ﾕﾆｯﾄのINT値
-							int i0 = koubo_base_LI[j].X;
-							int i1 = koubo_base_LI[j].Y;
+							int snum = kouho_base_PL[j].X;
+							int unum = kouho_base_PL[j].Y;
 
 							//攻撃ﾘｽﾄにある場合はこの移動ﾙｰﾄは情報から削除
 							foreach (Point attack_po in 攻撃対象拠点LP)
 							{
-								if (GG_Data.勢力L[i0].ﾕﾆｯﾄL[i1].ﾕﾆｯﾄ座標P == attack_po)
+								if (GG_Data.勢力L[snum].ﾕﾆｯﾄL[unum].ﾕﾆｯﾄ座標P == attack_po)
 								{
 									//削除
-									koubo_base_LI.RemoveAt(j);
+									kouho_base_PL.RemoveAt(j);
 									break;
 								}
 							}
@@ -616,7 +616,7 @@ public class SeiryokuData_ForCPU
 					}
 
 					//要素数
-					if (koubo_base_LI.Count != 0)
+					if (kouho_base_PL.Count != 0)
 					{
 						//ﾗﾝﾀﾞﾑのｲﾝｽﾀﾝｽ
 						Random random = new();
@@ -625,24 +625,24 @@ public class SeiryokuData_ForCPU
 						if (is_enemy)
 						{
 							//一つ選んで移動対象拠点に登録（他の移動ﾙｰﾄは情報を削除）
-							int select_i0 = -1;
-							int select_i1 = -1;
+							int select_unum = -1;
+							int select_snum = -1;
 
 							//HPが最も低いﾕﾆｯﾄを狙って記録する。
-							int high_teki_up = 9999;
+							int min_hp = 9999;
 
-							for (int j = 0; j < koubo_base_LI.Count; j++)
+							for (int j = 0; j < kouho_base_PL.Count; j++)
 							{
 								//ﾕﾆｯﾄのINT値
-								int i0 = koubo_base_LI[j].X;
-								int i1 = koubo_base_LI[j].Y;
+								int snum = kouho_base_PL[j].X;
+								int unum = kouho_base_PL[j].Y;
 
 								//HPが最も低い対象を選定する
-								if (GG_Data.勢力L[i0].ﾕﾆｯﾄL[i1].HP_I < high_teki_up)
+								if (GG_Data.勢力L[snum].ﾕﾆｯﾄL[unum].HP_I < min_hp)
 								{
-									high_teki_up = GG_Data.勢力L[i0].ﾕﾆｯﾄL[i1].HP_I;
-									select_i0 = i1;
-									select_i1 = i0;
+									min_hp = GG_Data.勢力L[snum].ﾕﾆｯﾄL[unum].HP_I;
+									select_unum = unum;
+									select_snum = snum;
 								}
 							}
 
@@ -650,7 +650,7 @@ public class SeiryokuData_ForCPU
 
 							//攻撃ﾕﾆｯﾄと対象ﾕﾆｯﾄのｲﾝｽﾀﾝｽ
 							UnitData u_unit_base = ud;
-							UnitData u_unit_target = GG_Data.勢力L[select_i1].ﾕﾆｯﾄL[select_i0];
+							UnitData u_unit_target = GG_Data.勢力L[select_snum].ﾕﾆｯﾄL[select_unum];
 
 							//戦意ﾊﾟﾗﾒｰﾀの計算も含めていれる
 							float base_ratio = u_unit_base.HP_I * (1.0f + u_unit_base.戦意F * 0.1f);
@@ -660,7 +660,7 @@ public class SeiryokuData_ForCPU
 							if (base_ratio > target_ratio * 2.0f)
 							{
 								攻撃元拠点LP.Add(ud.ﾕﾆｯﾄ座標P);
-								攻撃対象拠点LP.Add(GG_Data.勢力L[select_i1].ﾕﾆｯﾄL[select_i0].ﾕﾆｯﾄ座標P);
+								攻撃対象拠点LP.Add(GG_Data.勢力L[select_snum].ﾕﾆｯﾄL[select_unum].ﾕﾆｯﾄ座標P);
 							}
 
 							//或いは、有利な戦力なら移動させる（50%）
@@ -672,7 +672,7 @@ public class SeiryokuData_ForCPU
 								if (r == 0)
 								{
 									攻撃元拠点LP.Add(ud.ﾕﾆｯﾄ座標P);
-									攻撃対象拠点LP.Add(GG_Data.勢力L[select_i1].ﾕﾆｯﾄL[select_i0].ﾕﾆｯﾄ座標P);
+									攻撃対象拠点LP.Add(GG_Data.勢力L[select_snum].ﾕﾆｯﾄL[select_unum].ﾕﾆｯﾄ座標P);
 								}
 							}
 
@@ -684,7 +684,7 @@ public class SeiryokuData_ForCPU
 								if (r == 0)
 								{
 									攻撃元拠点LP.Add(ud.ﾕﾆｯﾄ座標P);
-									攻撃対象拠点LP.Add(GG_Data.勢力L[select_i1].ﾕﾆｯﾄL[select_i0].ﾕﾆｯﾄ座標P);
+									攻撃対象拠点LP.Add(GG_Data.勢力L[select_snum].ﾕﾆｯﾄL[select_unum].ﾕﾆｯﾄ座標P);
 								}
 							}
 						}
@@ -693,10 +693,10 @@ public class SeiryokuData_ForCPU
 						else
 						{
 							//移動出来る場所から選択
-							int target_int = random.Next(0, koubo_base_LI.Count);
+							int target_int = random.Next(0, kouho_base_PL.Count);
 
 							攻撃元拠点LP.Add(ud.ﾕﾆｯﾄ座標P);
-							攻撃対象拠点LP.Add(koubo_base_LI[target_int]);
+							攻撃対象拠点LP.Add(kouho_base_PL[target_int]);
 						}
 					}
 				}

@@ -221,12 +221,12 @@ public partial class UnitSet : Node3D
     {
         // The unit faces the target at any reach. As in 攻撃ｱｸｼｮﾝ再生, the X difference takes
         // priority over Z, so a diagonal target faces RIGHT or LEFT.
-        Point rhenge_po = new(tar_po.X - base_po.X, tar_po.Y - base_po.Y);
+        Point diff = new(tar_po.X - base_po.X, tar_po.Y - base_po.Y);
         var relative_direction = DIRECTION.RIGHT;
-        if (rhenge_po.X < 0) relative_direction = DIRECTION.LEFT;
-        else if (rhenge_po.X > 0) relative_direction = DIRECTION.RIGHT;
-        else if (rhenge_po.Y < 0) relative_direction = DIRECTION.UP;
-        else if (rhenge_po.Y > 0) relative_direction = DIRECTION.DOWN;
+        if (diff.X < 0) relative_direction = DIRECTION.LEFT;
+        else if (diff.X > 0) relative_direction = DIRECTION.RIGHT;
+        else if (diff.Y < 0) relative_direction = DIRECTION.UP;
+        else if (diff.Y > 0) relative_direction = DIRECTION.DOWN;
 
         this.ﾕﾆｯﾄ向き変更(relative_direction);
     }
@@ -234,13 +234,13 @@ public partial class UnitSet : Node3D
     //移動行動時の向き補正
     public void 移動での向き補正(Point base_po, Point tar_po)
     {
-        Point rhenge_po = new(tar_po.X - base_po.X, tar_po.Y - base_po.Y);
+        Point diff = new(tar_po.X - base_po.X, tar_po.Y - base_po.Y);
         // A unit that stays on its tile keeps its current facing.
         var relative_direction = this.方向;
-        if (rhenge_po.X == -1 && rhenge_po.Y == 0) relative_direction = DIRECTION.LEFT;
-        else if (rhenge_po.X == 1 && rhenge_po.Y == 0) relative_direction = DIRECTION.RIGHT;
-        else if (rhenge_po.X == 0 && rhenge_po.Y == -1) relative_direction = DIRECTION.UP;
-        else if (rhenge_po.X == 0 && rhenge_po.Y == 1) relative_direction = DIRECTION.DOWN;
+        if (diff.X == -1 && diff.Y == 0) relative_direction = DIRECTION.LEFT;
+        else if (diff.X == 1 && diff.Y == 0) relative_direction = DIRECTION.RIGHT;
+        else if (diff.X == 0 && diff.Y == -1) relative_direction = DIRECTION.UP;
+        else if (diff.X == 0 && diff.Y == 1) relative_direction = DIRECTION.DOWN;
 
         this.ﾕﾆｯﾄ向き変更(relative_direction);
     }

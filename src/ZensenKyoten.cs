@@ -323,21 +323,21 @@ public class ZensenKyoten
 		}
 
 		//戦力比全部見て最大のものを記録する
-		float temp = 0;
-		int new_data = -1;
+		float max_F = 0;
+		int ret_I = -1;
 		for(int LI = 0; LI < 隣接敵拠点L.Count; LI++)
 		{
 			if(Sdata_CPU_ref.攻撃対象勢力I == 隣接敵拠点L[LI].勢力番号I)
 			{//攻撃対象の選定
-				if(対象拠点との戦力比FL[LI] > temp)
+				if(対象拠点との戦力比FL[LI] > max_F)
 				{
-					new_data							= LI;
-					temp								= 対象拠点との戦力比FL[LI];
+					ret_I							= LI;
+					max_F								= 対象拠点との戦力比FL[LI];
 				}
 			}
 		}
-		攻撃対象の隣接敵拠点のﾘｽﾄ番号I						= new_data;
-		攻撃対象の隣敵拠点の戦力比F				= temp;
+		攻撃対象の隣接敵拠点のﾘｽﾄ番号I						= ret_I;
+		攻撃対象の隣敵拠点の戦力比F				= max_F;
 	}
 
 
