@@ -55,8 +55,8 @@ public static class GG_Data
         }
 
         勢力色ﾍﾞｰｽL = new List<Color>();
-        float f = 16.0f;
-        float hen = 1.0f / f;
+        float band_steps = 16.0f;
+        float step = 1.0f / band_steps;
         // Builds a 47-step ramp from black to red, then red to yellow, then yellow to white, in
         // steps of 1/16 at half alpha.
         for (int i = 0; i < 47; i++)
@@ -65,23 +65,23 @@ public static class GG_Data
             float g = 0;
             float b = 0;
 
-            if (i < f)
+            if (i < band_steps)
             {
-                r = hen * i;
+                r = step * i;
                 g = 0;
                 b = 0;
             }
-            else if (i < f * 2.0f)
+            else if (i < band_steps * 2.0f)
             {
                 r = 1.0f;
-                g = hen * (i - f);
+                g = step * (i - band_steps);
                 b = 0;
             }
             else
             {
                 r = 1.0f;
                 g = 1.0f;
-                b = hen * (i - f * 2.0f);
+                b = step * (i - band_steps * 2.0f);
             }
             勢力色ﾍﾞｰｽL.Add(new Color(r, g, b, 0.5f));
         }
@@ -101,8 +101,8 @@ public static class GG_Data
         for (int l = 0; l < color_data_temp.Count; l++)
         {
             int out_loop = l / 3;
-            int input = (l % 3) * bun + out_loop;
-            勢力色ﾍﾞｰｽL[input] = color_data_temp[l];
+            int dest = (l % 3) * bun + out_loop;
+            勢力色ﾍﾞｰｽL[dest] = color_data_temp[l];
         }
 
         if (!is_from_load)

@@ -569,17 +569,17 @@ public partial class Interface : Control
 
         for (int i = 0; i < this.待機ﾕﾆｯﾄL.Length; i++)
         {
-            int list_cnt = start_no + i;
+            int list_no = start_no + i;
             // Slots past the last unit are left untouched. Their visibility is set by _Process,
             // not here.
-            if (list_cnt >= GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].ﾕﾆｯﾄL.Count)
+            if (list_no >= GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].ﾕﾆｯﾄL.Count)
             {
                 return;
             }
 
             // Units already placed on the map become unselectable in the list. Units still waiting
             // stay selectable.
-            if (GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].ﾕﾆｯﾄL[list_cnt].ﾕﾆｯﾄ座標P != System.Drawing.Point.Empty)
+            if (GG_Data.勢力L[GG_Data.ﾌﾟﾚｲﾔｰ勢力I].ﾕﾆｯﾄL[list_no].ﾕﾆｯﾄ座標P != System.Drawing.Point.Empty)
             {
                 this.待機ﾕﾆｯﾄL[i].選択不可処理();
             }
